@@ -43,6 +43,9 @@ public class Button : MonoBehaviour
 
 	void Update()
 	{
+		// Hides this button once ads are off, whether bought now or restored at launch.
+		Scene_Manager.insta.Check_Purchased();
+
 		if (Input.GetMouseButtonDown (0)) {
 			Ray _ray = Camera.main.ScreenPointToRay (Input.mousePosition);
 			// Only colliders tagged butAds within 20 units of the main camera trigger the

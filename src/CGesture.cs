@@ -10,6 +10,7 @@ public class CGesture
 		longTap,
 		doubleTap,
 		swipe,
+		point,
 	}
 	
 	// Start point of the touch
@@ -53,12 +54,16 @@ public class CGesture
 	{
 		if (phase == TouchPhase.Ended)
 		{
-			// Ends within 25 screen units of the start count as a tap, farther as a swipe; nothing
-			// is typed until the touch ends.
+			// Ends within 25 screen units of the start count as a tap, farther as a swipe; a finger
+			// held down or moving is a point, and the touch that begins is not typed.
 			if (Vector2.Distance(startPoint, endPoint) <= minTouchDistance)
 				type = EType.tap;
 			else
 				type = EType.swipe;
+		}
+		else if (phase == TouchPhase.Moved || phase == TouchPhase.Stationary)
+		{
+			type = EType.point;
 		}
 		else
 		{

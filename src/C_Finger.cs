@@ -26,6 +26,8 @@ public class C_Finger : TouchReceiver
 	private int i_Curr = -1;
 	private float f_change_delay = 0.0f;
 	
+	private IEnumerator m_Scale;
+
 	private int i_DisableCountTarget = 0;
 	private int i_DisableCount = 0;
 
@@ -50,7 +52,7 @@ public class C_Finger : TouchReceiver
 		
 		// start_Time_Offset lets the first pulse begin partway through the curve; later loops
 		// start at 0.
-		StartCoroutine(DelayedScale(m_Time, start_Time_Offset));
+		StartCoroutine(m_Scale = DelayedScale(m_Time, start_Time_Offset));
 	}
 
 	public void Start_Finger(Transform _start_pos, MonoBehaviour _sender, string _func, float _disableCounter)
@@ -136,9 +138,7 @@ public class C_Finger : TouchReceiver
 	{
 		m_toched = true;
 		
-		// A fresh enumerator is passed, which matches no running coroutine; the pulse actually
-		// ends through m_toched or disabling the object.
-		StopCoroutine(DelayedScale(m_Time, 0.0f));
+		StopCoroutine(m_Scale);
 		if (m_sender != null)
 			if (m_function != null)
 				m_sender.SendMessage(m_function, SendMessageOptions.DontRequireReceiver);
@@ -172,7 +172,7 @@ public class C_Finger : TouchReceiver
 		{
 			if (!m_toched)
 				if (m_loop)
-					StartCoroutine(DelayedScale(m_Time, 0.0f));
+					StartCoroutine(m_Scale = DelayedScale(m_Time, 0.0f));
 		}
 		else
 		{
@@ -184,7 +184,7 @@ public class C_Finger : TouchReceiver
 			}
 			else if (!m_toched)
 				if (m_loop)
-					StartCoroutine(DelayedScale(m_Time, 0.0f));
+					StartCoroutine(m_Scale = DelayedScale(m_Time, 0.0f));
 		}
 	}
 }

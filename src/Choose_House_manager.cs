@@ -80,7 +80,7 @@ public class Choose_House_manager : Game_Manager
     {
         yield return w_random_choose_delay;
 
-        if (m_Slider.enabled)
+        if (m_Slider.m_enabled)
         {
             m_minigames_temp.Clear();
 

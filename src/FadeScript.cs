@@ -107,9 +107,9 @@ public class FadeScript : MonoBehaviour
             t += Time.deltaTime / aTime;
         }//end of while( t < 1f )
 
-        // The loop can stop short of the target, so the exact value is set here; m_render.color is
-        // not updated with it.
+        // The loop can stop short of the target, so the exact value is set here.
         m_Color.a = aValue;
+        m_render.color = m_Color;
 
         if( m_Color.a <= 0.05f )
         {

@@ -84,7 +84,7 @@ public class G42_SolomaVal : G_Following_Item
         b_OnGesture = false;
         EnableCollider(false);
         Obj.SetActive(true);
-        m_Mover.Play(true);
+        m_Mover.Play(true, false);
         m_Rotator.Rotation(true);
 
         SoundManager.insta.PlaySound(a_SolomaVal_Spawn, this);

@@ -196,7 +196,7 @@ public class Game_6_1_manager : Game_Manager
                 foreach (G61_Sota item in m_Sotas)
                 {
                     // Only combs waiting at their spawn point become pickable again.
-                    if (item.m_state == G61_Sota.EState.respPoint)
+                    if (item.m_state == G61_Sota.EState.full)
                         item.b_mayTaken = true;
                 }
             }

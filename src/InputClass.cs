@@ -28,9 +28,10 @@ public class InputClass : MonoBehaviour
 
 	void Update()
 	{
-		// Checked in both Update and LateUpdate, so receivers may see the same touch twice in a
-		// frame.
-		TouchCheck();
+		// The mouse, and touches reported as the mouse, are read here and touches again in
+		// LateUpdate, so receivers may see the same touch twice in a frame.
+		if (!MouseCheck())
+			TouchCheck();
 	}
 
 	void LateUpdate()

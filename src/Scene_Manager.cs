@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+[ExecuteInEditMode]
 public class Scene_Manager : MonoBehaviour {
 	
 	public static Scene_Manager insta;
@@ -529,6 +530,18 @@ public class Scene_Manager : MonoBehaviour {
             lastTrack = new_track;
         }
 	}
+
+    /// <summary>
+    /// Editor trigger: ticking b_CollectObjects outside play mode runs the collector once.
+    /// </summary>
+    void Update()
+    {
+        if (!Application.isPlaying && b_CollectObjects)
+        {
+            b_CollectObjects = false;
+            f_CollectAllObjects();
+        }
+    }
 
     /// <summary>
     /// Fills the cached arrays from all loaded objects, including inactive ones, so they can be

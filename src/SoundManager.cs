@@ -158,13 +158,20 @@ public class SoundManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rising fades start Play only after reaching full volume; falling fades Stop once silent.
+	/// Rising fades Play first and then raise the volume; falling fades Stop once silent.
 	/// </summary>
 	public IEnumerator IAudioFade (bool _rize)
 	{
 		float t = 0f;
 		float m_volume1 = m_Music.volume;
         float m_volume2 = _rize == true ? m_audioVolume : 0f;
+        if (_rize == true)
+        {
+            // The switch's fade-out ends in the frame the new track starts, so Play waits a frame
+            // for it to stop the old track.
+            yield return null;
+            m_Music.Play ();
+        }
 
         while (t < 1f)
 		{
@@ -173,11 +180,7 @@ public class SoundManager : MonoBehaviour
 			t += Time.deltaTime / time_fade_music;
 		}
         m_Music.volume = m_volume2;
-		if (_rize == true)
-		{
-			m_Music.Play ();
-		}
-		else
+		if (_rize == false)
 		{
 			m_Music.Stop ();
 		}

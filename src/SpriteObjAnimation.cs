@@ -52,9 +52,8 @@ public class SpriteObjAnimation : GameObj_Base {
 			m_animations[i].Init();
 		}
 		
-		// Every animation steps at the frame delay of the first entry, so the array must hold at
-		// least one animation.
-		t_Delay = new CTimer(m_animations[0].m_frame_delay, false);
+		// The array must hold at least one animation; each steps at its own frame delay.
+		t_Delay = new CTimer(m_animations[currentAnimation].m_frame_delay, false);
 	}
 
 	public override void Init_AtStart ()
@@ -124,7 +123,7 @@ public class SpriteObjAnimation : GameObj_Base {
 				Obj.SetActive(true);
 				m_animations[currentAnimation].Play(m_forward);
 				
-				t_Delay.Start(m_animations[0].m_frame_delay);
+				t_Delay.Start(m_animations[currentAnimation].m_frame_delay);
 				break;
 			}
 		}
@@ -151,14 +150,14 @@ public class SpriteObjAnimation : GameObj_Base {
 				if ((!b_last_frame_stop) || (b_last_frame_stop && (!m_animations[currentAnimation].b_last_Frame)))
 				{
 					if (isActiveAndEnabled)
-						t_Delay.Start(m_animations[0].m_frame_delay);
+						t_Delay.Start(m_animations[currentAnimation].m_frame_delay);
 				}
 			}
 			else if (m_autodisable) gameObject.SetActive(false);
 		}
 		// While paused the timer keeps restarting so playback resumes within one frame delay of
 		// unpausing.
-		if (m_state == EState.pause) t_Delay.Start(m_animations[0].m_frame_delay);
+		if (m_state == EState.pause) t_Delay.Start(m_animations[currentAnimation].m_frame_delay);
 	}
 
 	void LateUpdate()
@@ -175,11 +174,10 @@ public class SpriteObjAnimation : GameObj_Base {
 	{
 		for (int i = 0; i < m_animations.Length; i++) 
 		{
-			// The colour goes to the current animation, not the matched one, and is applied once
-			// per match.
+			// The colour goes to every animation matching the default one.
 			if (m_animations[i].m_animName == m_autostartAnim)
 			{
-				m_animations[currentAnimation].SetColor(_color);
+				m_animations[i].SetColor(_color);
 			}
 		}
 	}

@@ -18,6 +18,21 @@ public class find_empty_sprites : MonoBehaviour
         
     }
 
+    // Editor triggers: ticking a flag outside play mode runs its tool once.
+    void Update()
+    {
+        if (!Application.isPlaying && b_Find)
+        {
+            b_Find = false;
+            FindSprites();
+        }
+        if (!Application.isPlaying && b_Kill)
+        {
+            b_Kill = false;
+            KillEmpty();
+        }
+    }
+
     void FindSprites()
     {
         m_renders = Resources.FindObjectsOfTypeAll<SpriteRenderer>();

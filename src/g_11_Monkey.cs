@@ -72,7 +72,7 @@ public class g_11_Monkey : TouchReceiver
 		if (m_InZone == false) return;
 		if (m_enabled == false) return; // выключение монкея
 
-		if (gesture.type == ETouch.start)
+		if (gesture.type == CGesture.EType.point)
 		{
 			Vector3 v = m_Camera.ScreenToWorldPoint (gesture.endPoint);
 

@@ -1,0 +1,9 @@
+// Section 4's objects, as its scene would hold them (built on the shell's game roots).
+using UnityEngine;
+
+public static class Section4Scene
+{
+	public static void Build(ShellScene s)
+	{
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The kinds of help finger Fingers_Manager starts.
+/// </summary>
+public enum EFinger
+{
+	Touch,
+	Slide,
+	Figure,
+}
