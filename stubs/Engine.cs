@@ -135,7 +135,13 @@ namespace UnityStandIn
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-                if (!mb.m_Destroyed && mb.m_EnableState && mb.m_Started) Message(mb, message);
+            {
+                if (mb.m_Destroyed || !mb.m_EnableState || !mb.m_Started) continue;
+                if (mb.m_FrameMethods == null)
+                    mb.m_FrameMethods = new[] { Find(mb.GetType(), "FixedUpdate", 0), Find(mb.GetType(), "Update", 0), Find(mb.GetType(), "LateUpdate", 0) };
+                MethodInfo m = mb.m_FrameMethods[message == "FixedUpdate" ? 0 : message == "Update" ? 1 : 2];
+                if (m != null) Call(m, mb, null);
+            }
         }
 
         internal static bool CanRun(MonoBehaviour mb)

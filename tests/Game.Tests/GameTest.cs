@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+using UnityStandIn;
+using Xunit;
+
+// The engine stand-in is one global world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Launches the shell with the sections a test needs, as the program starts.</summary>
+public abstract class GameTest
+{
+	protected ShellScene s;
+
+	/// <summary>Builds the shell and the given sections' objects, then launches into the chooser.</summary>
+	protected ShellScene Launch(params Action<ShellScene>[] sections)
+	{
+		s = ShellScene.Build();
+		foreach (Action<ShellScene> build in sections) build(s);
+		s.Launch();
+		return s;
+	}
+
+	/// <summary>Switches from the current scene to the given root, as a house tap or Next does, and waits for control.</summary>
+	protected Game_Manager SwitchTo(string id)
+	{
+		s.sm.SwitchScene(s.ActiveRoot, s.roots[id]);
+		Assert.True(s.WaitControl(), "the switch to " + id + " never gave control back");
+		Assert.Same(s.roots[id], s.ActiveRoot);
+		return s.Current;
+	}
+
+	protected static void NoExceptions()
+	{
+		Assert.True(Engine.Exceptions.Count == 0, "logged: " + string.Join("\n", Engine.Exceptions));
+	}
+
+	protected static bool Reported(string what) { return Engine.Events.Contains(what); }
+}
