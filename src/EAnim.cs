@@ -5,4 +5,5 @@ public enum EAnim
 {
 	none,
 	idle,
+	tap,
 }

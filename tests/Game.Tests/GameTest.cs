@@ -29,9 +29,21 @@ public abstract class GameTest
 		return s.Current;
 	}
 
+	/// <summary>Runs until the given manager's scene is entered and its control given back.</summary>
+	protected void WaitScene(Game_Manager manager, float maxSeconds = 10f)
+	{
+		Assert.True(Engine.RunUntil(() => s.Current == manager, maxSeconds), "never entered " + manager.name);
+		Assert.True(s.WaitControl(), "no control in " + manager.name);
+	}
+
 	protected static void NoExceptions()
 	{
 		Assert.True(Engine.Exceptions.Count == 0, "logged: " + string.Join("\n", Engine.Exceptions));
+	}
+
+	protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
+	{
+		Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
 	}
 
 	protected static bool Reported(string what) { return Engine.Events.Contains(what); }
