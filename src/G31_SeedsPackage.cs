@@ -80,18 +80,16 @@ public class G31_SeedsPackage : G_Following_Item
                                 dist = tmpDist;
                             }
                         }
-                        // Runs inside the loop using the current i, not number, so m_target and
-                        // the result depend on the collider order.
-                        if(number >= 0)
-                        {
-                            m_target = colliders[i].transform.GetComponent<scr_Target_Marker>();
+                    }
+                    if(number >= 0)
+                    {
+                        m_target = colliders[number].transform.GetComponent<scr_Target_Marker>();
 
-                            if(m_target != null)
+                        if(m_target != null)
+                        {
+                            if(m_target.e_Target == e_NeedTarget)
                             {
-                                if(m_target.e_Target == e_NeedTarget)
-                                {
-                                    _true = true;
-                                }
+                                _true = true;
                             }
                         }
                     }
