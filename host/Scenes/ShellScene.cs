@@ -340,7 +340,7 @@ public class ShellScene
 			shaker.b_Local = true;
 			shaker.m_Offset = new Vector3(0.05f, 0.05f, 0f);
 			shaker.i_TargetShakeCounter = 3;
-			LocalMoveOneTime jump = Add<LocalMoveOneTime>(body);
+			LocalMoveOneTime jump = Add<LocalMoveOneTime>(houseGo);
 			jump.m_move_curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f));
 			jump.m_Offset = new Vector3(0f, 0.3f, 0f);
 			SinRotateAccelerator wiggle = Add<SinRotateAccelerator>(body);
