@@ -73,7 +73,7 @@ public class G64_Seed_Package : G_Following_Item
         if (hit.Length > 0)
         {
             // 888 is a start distance larger than any overlap within the 0.1 radius, so the first
-            // Target hit always wins.
+            // Target hit is always taken, and a nearer one after it replaces it.
             float f = 888f;
             int j = -1;
             for (int i = 0; i < hit.Length; i++)
@@ -88,17 +88,16 @@ public class G64_Seed_Package : G_Following_Item
                         f = f1;
                     }
                 }
-                // Runs inside the loop, so m_target ends as the last hit checked once any Target
-                // was seen, not the nearest one.
-                if (j >= 0)
+            }
+            // The nearest Target found decides.
+            if (j >= 0)
+            {
+                m_target = hit[j].transform.GetComponent<scr_Target_Marker>();
+                if (m_target != null)
                 {
-                    m_target = hit[i].transform.GetComponent<scr_Target_Marker>();
-                    if (m_target != null)
+                    if (m_target.e_Target == e_NeedTarget)
                     {
-                        if (m_target.e_Target == e_NeedTarget)
-                        {
-                            b = true;
-                        }
+                        b = true;
                     }
                 }
             }

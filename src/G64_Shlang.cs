@@ -41,6 +41,19 @@ public class G64_Shlang : G_Following_Item {
         m_enabled = true;
     }
 
+    public override void ItemFree()
+    {
+        base.ItemFree();
+        // Let go: the watering stops, with its water and sound if a flower was under it.
+        m_enabled = false;
+        if (b_has_flower)
+        {
+            m_Animator.StopAnimation();
+            m_Animator.gameObject.SetActive(false);
+            SoundManager.insta.StopSoundLoop();
+        }
+    }
+
     #endregion
 
     void LateUpdate()

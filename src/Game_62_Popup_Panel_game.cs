@@ -55,6 +55,7 @@ public class Game_62_Popup_Panel_game : TouchReceiver
         m_TimeScale.m_AutoDisable = false;
 
         i_last_resp = -1;
+        i_current_wave = 0;
     }
 
     public override void Spawn()

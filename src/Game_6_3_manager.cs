@@ -53,14 +53,13 @@ public class Game_6_3_manager : Game_Manager
             m_Items_Doors[i].Obj.SetActive(false);
         }
 
+        // The picking state starts over before the reset calls below, so they show no Next button.
+        b_Windows = 0;
         // Passing 0 hides every window and door, because no index matches -1.
         CButton_Prm prm = new CButton_Prm();
         prm._int = 0;
         SetWindow(prm);
         SetDoor(prm);
-        // SetDoor above moved b_Windows from 0 to 1 only if SetWindow had set it, so it is reset
-        // here to start the picking state over.
-        b_Windows = 0;
 
 
         m_Panel.SetItems(m_Items_HouseParts);
