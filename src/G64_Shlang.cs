@@ -52,6 +52,7 @@ public class G64_Shlang : G_Following_Item {
             m_Animator.gameObject.SetActive(false);
             SoundManager.insta.StopSoundLoop();
         }
+        b_has_flower = false;
     }
 
     #endregion
