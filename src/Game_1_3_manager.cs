@@ -71,15 +71,14 @@ public class Game_1_3_manager : Game_Manager
 			m_Puzzles_Walls[i].gameObject.SetActive(false);
 		}
 
+		// Reset before SetWindow and SetDoor so their step advance does not fire during setup.
+		b_Color = 0;
 		CButton_Prm _prm = new CButton_Prm();
 		_prm._int = 0;
 		// Value 0 matches no window set and no door index, hiding all of them; it is also outside
 		// 1..4, so no placement effect plays.
 		SetWindow(_prm);
 		SetDoor(_prm);
-		
-		// Reset after SetWindow and SetDoor so their step advance does not fire during setup.
-		b_Color = 0;
 
 		m_Panel.SetItems(m_Items_Sticks);
 	}

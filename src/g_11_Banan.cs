@@ -78,6 +78,7 @@ public class g_11_Banan : GameObj_Base
 			m_Busket = null;
 			e_State = EState.fall;
 			m_rig.simulated = true;
+			m_col.enabled = true;
 		}
 	}
 
