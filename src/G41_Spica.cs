@@ -50,6 +50,7 @@ public class G41_Spica : G_Following_Item
         }
         EnableCollider(true);
         b_OnGesture = true;
+        m_SinRot.Play();
     }
 
     public override void ItemControllerTouched()

@@ -376,6 +376,7 @@ public class Game_4_2_manager : Game_Manager
         CButton_Prm t = new CButton_Prm();
         t._int = 0;
 
+        b_Windows = 0;
         SetWindow(t);
         SetDoor(t);
     }
