@@ -80,8 +80,10 @@ public class Game_Manager : MonoBehaviour
 
     IEnumerator BackToChooseGameDelayed()
     {
-        // The menu button is hidden right away; the scene only switches after time_back seconds.
+        // The menu and Next buttons are hidden right away; the scene only switches after
+        // time_back seconds.
         UI_Manager.insta.but_BackToMenu.GetAway();
+        UI_Manager.insta.but_Next.GetAway();
         yield return new WaitForSeconds(time_back);
         Scene_Manager.insta.SwitchScene(gameObject, m_BackButton_Scene);
     }

@@ -269,6 +269,26 @@ public class Section4Tests : GameTest
 	}
 
 	[Fact]
+	public void BackWhileNextIsShownTakesNextAway()
+	{
+		Launch(Section4Scene.Build);
+		Game_4_1_manager m = Manager<Game_4_1_manager>("4_1");
+		EnterAndWaitForInput41();
+		TapStalks(m);
+		Engine.Run(1.2f);
+		TapStalks(m);
+		Until(() => OnScreen(s.ui.but_Next), 10f, "Next shown");
+		TapWhenShown(s.ui.but_BackToMenu);
+		Entered("choose");
+		Assert.False(OnScreen(s.ui.but_Next));
+		// The next visit offers Next only at the game's end again.
+		EnterAndWaitForInput41();
+		Engine.Run(1f);
+		Assert.False(OnScreen(s.ui.but_Next));
+		NoExceptions();
+	}
+
+	[Fact]
 	public void Replay41_AfterBackDuringTheWind_StartsClean()
 	{
 		Launch(Section4Scene.Build);
