@@ -261,17 +261,18 @@ public class G51_Brush : G_Following_Item
                     f_kraska_current = Mathf.Clamp01(f_kraska_current - f_kraska_downColorSpeed);
                     m_kraska.color = Color.Lerp(Color.white, m_kraska_color, f_kraska_current);
 
-                    // Reported every time an empty roller reaches a new cell, since the level
-                    // stays clamped at zero.
-                    if (f_kraska_current <= 0)
-                        Scene_Manager.insta.m_current_manager.Complite("valik", false);
-
                     // b_work turns off so the job is reported only once per round.
                     if (m_cells_free <= i_target_cells)
                     {
                         b_work = false;
                         Scene_Manager.insta.m_current_manager.JobComplite();
                     }
+
+                    // Reported every time an empty roller reaches a new cell, since the level
+                    // stays clamped at zero; after the target test, so the cell that reaches the
+                    // target sends the roller off rather than back to the paint.
+                    if (f_kraska_current <= 0)
+                        Scene_Manager.insta.m_current_manager.Complite("valik", false);
                 }
             }
     }

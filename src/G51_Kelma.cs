@@ -272,17 +272,18 @@ public class G51_Kelma : G_Following_Item
                         _color.a = Mathf.Clamp01(_color.a - f_shtuk_downColorSpeed);
                         m_shtukaturka.color = _color;
                         //
-                        if (_color.a <= 0)
-                        {
-                            Scene_Manager.insta.m_current_manager.Complite("kelma", false);
-                        }
-                        //
                         if (m_cells_free <= i_target_cells)
                         {
                             // Clearing b_work first stops further counting before the job is
                             // reported.
                             b_work = false;
                             Scene_Manager.insta.m_current_manager.JobComplite();
+                        }
+                        // Tested after the target, so the cell that reaches the target sends the
+                        // trowel off rather than back to the bucket.
+                        if (_color.a <= 0)
+                        {
+                            Scene_Manager.insta.m_current_manager.Complite("kelma", false);
                         }
                     }
                 }

@@ -120,6 +120,8 @@ public class G52_Hammer : G_Following_Item
             // Fraction of blows done, from 1/n up to 1, drives the nail scale.
             m_Gvozd.Work((float)(i + 1) / m_Gvozd.i_Kick_count);
         }
+        // A hammered nail is no target any more, so each job needs another nail.
+        m_Gvozd.EnableCollider(false);
         Scene_Manager.insta.ItemPlaced(m_Gvozd.transf.position, ESound.s_Magic_1);
         Scene_Manager.insta.m_current_manager.JobComplite();
         //

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Moves its object back and forth along its local x, on a sine of amplitude m_Offset.x around the
-/// position it had at Play.
+/// position it had at Play; Stop puts it back there.
 /// </summary>
 public class SinMove_Forward : GameObj_Base
 {
@@ -20,6 +20,7 @@ public class SinMove_Forward : GameObj_Base
 
 	public void Stop()
 	{
+		if (m_enabled) transf.localPosition = v_start;
 		m_enabled = false;
 	}
 
