@@ -25,6 +25,8 @@ public class G22_Vedro : G_Following_Item {
 
 	public override void Init_AtStart () {
 		base.Init_AtStart();
+		e_State = EState.none;
+		m_Pivot_tr.rotation = Quaternion.Euler(new Vector3(0, 0, v_Pivot_Z_angle.x));
 
 		for (int i = 0; i < m_renderers.Length; i++) {
 			m_renderers[i].maskInteraction = SpriteMaskInteraction.None;

@@ -66,8 +66,9 @@ public class Game_2_3_manager : Game_Manager
                     m_Items_SnowManParts[i].Helps_Off();
                 }
 
-                // Index 0 hides every window and door; the Next button does not appear because
-                // _int is 0.
+                // Index 0 hides every window and door; b_Windows is reset first, so the Next button
+                // does not appear.
+                b_Windows = 0;
                 CButton_Prm _prm = new CButton_Prm();
                 _prm._int = 0;
                 SetWindow(_prm);
@@ -88,7 +89,6 @@ public class Game_2_3_manager : Game_Manager
                 }
 
                 i_current_snowball = 0;
-                b_Windows = 0;
 
                 b_TakeBall = false;
             }

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Spins its object about z at f_Speed degrees per second while switched on.
+/// Spins its object about z at f_Speed degrees per second while switched on, counterclockwise (as a
+/// ball rolling left turns).
 /// </summary>
 public class scr_Local_Rotation : MonoBehaviour
 {
@@ -17,6 +18,6 @@ public class scr_Local_Rotation : MonoBehaviour
 	void LateUpdate()
 	{
 		if (b_on)
-			transform.localRotation = transform.localRotation * Quaternion.Euler(0f, 0f, -f_Speed * Time.deltaTime);
+			transform.localRotation = transform.localRotation * Quaternion.Euler(0f, 0f, f_Speed * Time.deltaTime);
 	}
 }
