@@ -30,6 +30,7 @@ public class G53_Box : G_Following_Item
 		base.On_Screen();
 		b_Follow_to_resp = false;
 		EnableCollider(true);
+		Scene_Manager.insta.m_current_manager.Event1_On_Screen();
 	}
 
 	public Vector3 GetPoint2()

@@ -24,10 +24,12 @@ public class SinRotate : MonoBehaviour
 		f_time = 0f;
 	}
 
+	/// <summary>
+	/// Holds the object at the angle it has now; callers read it to go on from there.
+	/// </summary>
 	public void Stop()
 	{
 		b_stopped = true;
-		transform.localRotation = q_Start;
 	}
 
 	void LateUpdate()

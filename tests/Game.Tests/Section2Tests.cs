@@ -98,10 +98,16 @@ public class Section2Tests : GameTest
 		G21_Pinguin p = g.m_Pinguin;
 		float restAngle = p.m_Fishing_Rod.localRotation.eulerAngles.z;
 		Until(() => p.m_enabled, 10f, "the rod to swing");
-		// No fish anywhere near the rod's line.
-		Until(() => Middle(p, restAngle) && g.m_Fish_manager.m_Fishes.All(f => !f.gameObject.activeSelf || !Near(p, f, 1.5f)), 30f, "clear water");
+		// No fish anywhere near the rod's line, and the rod well off its rest angle.
+		Until(() => Mathf.Abs(Mathf.DeltaAngle(p.m_Fishing_Rod.localRotation.eulerAngles.z, restAngle)) > 8f
+			&& g.m_Fish_manager.m_Fishes.All(f => !f.gameObject.activeSelf || !Near(p, f, 1.5f)), 30f, "clear water");
 		s.Tap(Vector3.zero);
 		Assert.False(p.m_enabled);
+		// The line goes out the way the rod pointed when the player tapped.
+		float cast = p.m_Fishing_Rod.localRotation.eulerAngles.z;
+		Engine.Run(0.3f);
+		Assert.Equal(cast, p.m_Fishing_Rod.localRotation.eulerAngles.z, 2);
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(cast, restAngle)) > 5f);
 		Until(() => p.m_enabled, 5f, "the rod back");
 		Assert.Equal(0, g.m_JobCounter);
 		Assert.Equal(p.v_Fishing_Rod_Scale.z, p.m_Fishing_Rod.localScale.x);
