@@ -14,26 +14,20 @@ public static class Section1Scene
 		Build_1_3(s);
 	}
 
-	static GameObject Art(string name, Transform parent, Vector3 localPos)
-	{
-		GameObject go = ShellScene.Make(name, parent, localPos);
-		ShellScene.Sprite(go);
-		return go;
-	}
 
 	/// <summary>A scrolling sea with waves, moving right so the waves recycle.</summary>
 	static Transform[] Sea(Transform root, out Transform sea)
 	{
 		sea = ShellScene.Make("Sea", root, new Vector3(0f, -1f, 0f)).transform;
 		Transform[] waves = new Transform[3];
-		for (int i = 0; i < waves.Length; i++) waves[i] = Art("Wave_" + i, sea, Vector3.zero).transform;
+		for (int i = 0; i < waves.Length; i++) waves[i] = ShellScene.Art("Wave_" + i, sea, Vector3.zero).transform;
 		return waves;
 	}
 
 	/// <summary>A drop target: tagged collider on the target layer with its marker.</summary>
 	static GameObject Target(string name, Transform parent, Vector3 localPos, float w, float h, ETarget kind)
 	{
-		GameObject go = Art(name, parent, localPos);
+		GameObject go = ShellScene.Art(name, parent, localPos);
 		go.tag = "Target";
 		go.layer = TargetLayer;
 		ShellScene.Box2D(go, w, h);
@@ -48,7 +42,7 @@ public static class Section1Scene
 		Transform root = s.roots["1_1"].transform;
 		Game_1_1_manager m = root.GetComponent<Game_1_1_manager>();
 
-		m.m_Sky_Render = Art("Sky", root, new Vector3(0f, 0f, 10f)).GetComponent<SpriteRenderer>();
+		m.m_Sky_Render = ShellScene.Art("Sky", root, new Vector3(0f, 0f, 10f)).GetComponent<SpriteRenderer>();
 		m.m_Sky_Color_grey = new Color(0.5f, 0.5f, 0.6f);
 		m.m_Waves = Sea(root, out m.m_Sea);
 		m.v_Sea_move_speed = new Vector3(0.2f, 0f, 0f);
@@ -56,7 +50,7 @@ public static class Section1Scene
 		m.m_Clouds = new Transform[2];
 		m.m_Clouds_start_pos = new[] { new Vector3(-12f, 3.5f, 1f), new Vector3(12f, 3f, 1f) };
 		m.m_Clouds_end_pos = new[] { new Vector3(-3f, 3.5f, 1f), new Vector3(3f, 3f, 1f) };
-		for (int i = 0; i < 2; i++) m.m_Clouds[i] = Art("Cloud_" + i, root, m.m_Clouds_start_pos[i]).transform;
+		for (int i = 0; i < 2; i++) m.m_Clouds[i] = ShellScene.Art("Cloud_" + i, root, m.m_Clouds_start_pos[i]).transform;
 		m.m_Rain_ps = ShellScene.Add<ParticleSystem>(ShellScene.Make("Rain", root, new Vector3(0f, 5f, -1f)));
 		m.a_Banan_resp_sound = ShellScene.Clip("snd_banana_drop");
 		m.a_Rain_and_Thunder_sound = ShellScene.Clip("snd_rain_thunder");
@@ -67,7 +61,7 @@ public static class Section1Scene
 		for (int i = 0; i < 3; i++)
 		{
 			float x = -3f + 3f * i;
-			m.m_Banan_Acels[i] = ShellScene.Add<SinRotateAccelerator>(Art("Palm_" + i, root, new Vector3(x, 1.5f, 2f)));
+			m.m_Banan_Acels[i] = ShellScene.Add<SinRotateAccelerator>(ShellScene.Art("Palm_" + i, root, new Vector3(x, 1.5f, 2f)));
 			m.m_Banan_resp_points[i] = ShellScene.Make("BananaPoint_" + i, root, new Vector3(x, 3.5f, 0f)).transform;
 		}
 		m.v_Time_Resp_Banan = new Vector2(1f, 1.5f);
@@ -81,11 +75,11 @@ public static class Section1Scene
 		monkey.activeZone = new Rect(0f, 0f, 1f, 1f);
 		monkey.m_Camera = s.cam;
 		monkey.m_Animator = ShellScene.Add<Animator>(monkeyGo);
-		monkey.m_Monkey_Body = Art("Body", monkeyGo.transform, Vector3.zero).transform;
+		monkey.m_Monkey_Body = ShellScene.Art("Body", monkeyGo.transform, Vector3.zero).transform;
 		monkey.m_Move_Speed = new Vector3(5f, 0f, 0f);
 		monkey.a_Move_Sound = ShellScene.Clip("snd_monkey_run");
 
-		GameObject basketGo = Art("Basket", monkeyGo.transform, new Vector3(0f, 0.6f, 0f));
+		GameObject basketGo = ShellScene.Art("Basket", monkeyGo.transform, new Vector3(0f, 0.6f, 0f));
 		basketGo.tag = "Target";
 		ShellScene.Box2D(basketGo, 1.2f, 0.4f, true);
 		g_11_Busket basket = monkey.m_Busket = ShellScene.Add<g_11_Busket>(basketGo);
@@ -95,15 +89,15 @@ public static class Section1Scene
 
 		GameObject bubbleGo = ShellScene.Make("ThinkBubble", monkeyGo.transform, new Vector3(1.2f, 1.8f, 0f));
 		monkey.m_Think_Bubble = ShellScene.Add<TimeScale>(bubbleGo);
-		monkey.m_Bubble = Art("Bubble", bubbleGo.transform, Vector3.zero).transform;
-		monkey.m_House = Art("House", bubbleGo.transform, Vector3.zero).transform;
+		monkey.m_Bubble = ShellScene.Art("Bubble", bubbleGo.transform, Vector3.zero).transform;
+		monkey.m_House = ShellScene.Art("House", bubbleGo.transform, Vector3.zero).transform;
 
 		// The pool of bananas: dynamic bodies that fall under gravity.
 		Transform pool = ShellScene.Make("Bananas", root).transform;
 		m.m_Bananas = new g_11_Banan[3];
 		for (int i = 0; i < m.m_Bananas.Length; i++)
 		{
-			GameObject go = Art("Banana_" + i, pool, Vector3.zero);
+			GameObject go = ShellScene.Art("Banana_" + i, pool, Vector3.zero);
 			g_11_Banan b = m.m_Bananas[i] = ShellScene.Add<g_11_Banan>(go);
 			b.m_rig = ShellScene.Add<Rigidbody2D>(go);
 			b.m_col = ShellScene.Box2D(go, 0.3f, 0.3f);
@@ -117,7 +111,7 @@ public static class Section1Scene
 
 		// The progress bar is the shell's sliding UI bar with a line scaled along x.
 		g_11_ProgressBar bar = m.m_Progress_Bar = ShellScene.Add<g_11_ProgressBar>(s.ui.m_ProgressBar.gameObject);
-		bar.m_Line = Art("Line", s.ui.m_ProgressBar.transform, Vector3.zero).transform;
+		bar.m_Line = ShellScene.Art("Line", s.ui.m_ProgressBar.transform, Vector3.zero).transform;
 		bar.v_Scale_Range = new Vector2(0f, 4f);
 
 		Transform help = ShellScene.Make("HelpPoint", root, new Vector3(2.5f, -2.5f, 0f)).transform;
@@ -131,7 +125,7 @@ public static class Section1Scene
 		Transform root = s.roots["1_2"].transform;
 		Game_1_2_manager m = root.GetComponent<Game_1_2_manager>();
 
-		Art("Sky", root, new Vector3(0f, 0f, 10f));
+		ShellScene.Art("Sky", root, new Vector3(0f, 0f, 10f));
 		m.m_Waves = Sea(root, out m.m_Sea);
 		m.v_Sea_move_speed = new Vector3(0.2f, 0f, 0f);
 
@@ -142,7 +136,7 @@ public static class Section1Scene
 		m.v_Map_leaf_pos = new Vector3(0f, -1.2f, 0f);
 		m.v_Map_leaf_scale = new Vector3(1.3f, 1.3f, 1.3f);
 		m.v_Ortho_timer = new Vector2(0.5f, 1f);
-		Art("Palm", map, new Vector3(0f, 0f, 2f));
+		ShellScene.Art("Palm", map, new Vector3(0f, 0f, 2f));
 
 		Transform leaves = ShellScene.Make("Leaves", map, new Vector3(0f, 3f, 0f)).transform;
 		m.m_Lines_Leaf = new G12_Line[5];
@@ -163,7 +157,7 @@ public static class Section1Scene
 
 		// The hand: parked right of the screen, it stops at x 5; its trigger (on the point that
 		// carries the tools) fetches a tool through the hand's kinematic body.
-		GameObject lapaGo = Art("Lapa", root, new Vector3(11.5f, -2.5f, -1f));
+		GameObject lapaGo = ShellScene.Art("Lapa", root, new Vector3(11.5f, -2.5f, -1f));
 		G12_Lapa lapa = m.m_Lapa = ShellScene.Add<G12_Lapa>(lapaGo);
 		lapa.m_render = lapaGo.GetComponent<SpriteRenderer>();
 		ShellScene.Add<Rigidbody2D>(lapaGo).bodyType = RigidbodyType2D.Kinematic;
@@ -177,12 +171,12 @@ public static class Section1Scene
 		Transform tools = ShellScene.Make("Tools", root).transform;
 		G12_Scissors scissors = Tool<G12_Scissors>("Scissors", tools, ETarget.t1, 5);
 		scissors.m_Cut_Point = ShellScene.Make("CutPoint", scissors.transform, new Vector3(-0.3f, 0.3f, 0f)).transform;
-		scissors.m_Blade = Art("Blade", scissors.transform, Vector3.zero).transform;
+		scissors.m_Blade = ShellScene.Art("Blade", scissors.transform, Vector3.zero).transform;
 		scissors.m_Dust_PS = ShellScene.Add<ParticleSystem>(ShellScene.Make("Dust", scissors.transform));
 		scissors.a_Cutting_Sound = ShellScene.Clip("snd_scissors");
 		G12_Axe axe = Tool<G12_Axe>("Axe", tools, ETarget.t2, 9);
 		axe.m_Cut_Point = ShellScene.Make("CutPoint", axe.transform, new Vector3(-0.3f, 0.3f, 0f)).transform;
-		axe.m_Blade = Art("Blade", axe.transform, Vector3.zero).transform;
+		axe.m_Blade = ShellScene.Art("Blade", axe.transform, Vector3.zero).transform;
 		axe.m_Dust_PS = ShellScene.Add<ParticleSystem>(ShellScene.Make("Dust", axe.transform));
 		axe.a_Cutting_Sound = ShellScene.Clip("snd_axe");
 		Vector3 times = new Vector3(0.6f, 888f, 0.6f);
@@ -194,7 +188,7 @@ public static class Section1Scene
 
 	static G12_Leaf Leaf(string name, Transform parent, Vector3 localPos)
 	{
-		GameObject go = Art(name, parent, localPos);
+		GameObject go = ShellScene.Art(name, parent, localPos);
 		G12_Leaf leaf = ShellScene.Add<G12_Leaf>(go);
 		leaf.m_SinRotate = ShellScene.Add<SinRotate>(go);
 		leaf.m_Offset = new Vector3(0f, -8f, 0f);
@@ -217,7 +211,7 @@ public static class Section1Scene
 
 	static T Tool<T>(string name, Transform parent, ETarget kind, int jobs) where T : G_Following_Item
 	{
-		GameObject go = Art(name, parent, Vector3.zero);
+		GameObject go = ShellScene.Art(name, parent, Vector3.zero);
 		go.layer = ShellScene.ItemLayer;
 		ShellScene.Box2D(go, 0.8f, 0.8f);
 		T tool = ShellScene.Add<T>(go);
@@ -238,10 +232,10 @@ public static class Section1Scene
 		Game_1_3_manager m = root.GetComponent<Game_1_3_manager>();
 		G13_Panel_RightSide panel = m.m_Panel = s.sm.m_SidePanel;
 
-		Art("Background", root, new Vector3(0f, 0f, 10f));
+		ShellScene.Art("Background", root, new Vector3(0f, 0f, 10f));
 
 		// The monkey runs in along its mover, which reports the end of each run back to it.
-		GameObject monkeyGo = Art("Monkey", root, new Vector3(-9f, -2.5f, 0f));
+		GameObject monkeyGo = ShellScene.Art("Monkey", root, new Vector3(-9f, -2.5f, 0f));
 		G13_Monkey monkey = m.m_Monkey = ShellScene.Add<G13_Monkey>(monkeyGo);
 		monkey.m_Animator = ShellScene.Add<Animator>(monkeyGo);
 		MovePointToPoint mover = monkey.m_Mover = ShellScene.Add<MovePointToPoint>(monkeyGo);
@@ -256,17 +250,17 @@ public static class Section1Scene
 		GameObject bubbleGo = ShellScene.Make("ThinkBubble", monkeyGo.transform, new Vector3(1f, 1.5f, 0f));
 		TimeScale bubble = monkey.m_Think_Bubble = ShellScene.Add<TimeScale>(bubbleGo);
 		bubble.m_AutoDisable = true;
-		monkey.m_Bubble = Art("Bubble", bubbleGo.transform, Vector3.zero).transform;
+		monkey.m_Bubble = ShellScene.Art("Bubble", bubbleGo.transform, Vector3.zero).transform;
 		monkey.a_Move_Sound = ShellScene.Clip("snd_monkey_run");
 
 		// The house: walls, window sets and doors shown by the decoration steps.
 		Transform house = ShellScene.Make("House", root).transform;
 		m.m_Puzzles_Walls = new SpriteRenderer[2];
-		for (int i = 0; i < 2; i++) m.m_Puzzles_Walls[i] = Art("Wall_" + i, house, new Vector3(-2.5f + i, -1f, 1f)).GetComponent<SpriteRenderer>();
+		for (int i = 0; i < 2; i++) m.m_Puzzles_Walls[i] = ShellScene.Art("Wall_" + i, house, new Vector3(-2.5f + i, -1f, 1f)).GetComponent<SpriteRenderer>();
 		GameObject[] Set(string name, int n, float y)
 		{
 			GameObject[] set = new GameObject[n];
-			for (int i = 0; i < n; i++) set[i] = Art(name + "_" + i, house, new Vector3(-3f + 2f * i, y, 0.5f));
+			for (int i = 0; i < n; i++) set[i] = ShellScene.Art(name + "_" + i, house, new Vector3(-3f + 2f * i, y, 0.5f));
 			return set;
 		}
 		m.m_Windows_1 = Set("Window1", 2, -0.5f);
@@ -299,8 +293,8 @@ public static class Section1Scene
 				go.layer = ShellScene.ItemLayer;
 				ShellScene.Box2D(go, 0.8f, 0.26f);
 				G13_HouseItem item = ShellScene.Add<G13_HouseItem>(go);
-				item.m_Icon = Art("Icon", go.transform, Vector3.zero);
-				item.m_Work = Art("Work", go.transform, Vector3.zero);
+				item.m_Icon = ShellScene.Art("Icon", go.transform, Vector3.zero);
+				item.m_Work = ShellScene.Art("Work", go.transform, Vector3.zero);
 				item.m_Panel = panel;
 				item.e_NeedTarget = kind;
 				item.m_RayMask = 1 << TargetLayer;
@@ -335,7 +329,7 @@ public static class Section1Scene
 			Color[] colours = { new Color(0.9f, 0.4f, 0.3f), new Color(0.4f, 0.8f, 0.4f), new Color(0.4f, 0.5f, 0.9f), new Color(0.9f, 0.8f, 0.3f) };
 			for (int i = 0; i < 4; i++)
 			{
-				GameObject go = Art(name + "_" + i, parts, Vector3.zero);
+				GameObject go = ShellScene.Art(name + "_" + i, parts, Vector3.zero);
 				list.Add(ShellScene.Add<G_Following_Item>(go));
 				ButtonBase b = ShellScene.Button(go, m, function);
 				go.GetComponent<BoxCollider>().size = new Vector3(0.8f, 0.26f, 0.2f);

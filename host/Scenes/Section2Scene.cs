@@ -20,12 +20,6 @@ public static class Section2Scene
 
 	// ---- helpers ----
 
-	static GameObject Art(string name, Transform parent, Vector3 localPos)
-	{
-		GameObject go = Make(name, parent, localPos);
-		Sprite(go);
-		return go;
-	}
 
 	/// <summary>A drop slot: shown while a matching item is held, tagged and marked as a target.</summary>
 	static G_Helper Slot(string name, Transform parent, Vector3 pos, ETarget kind, float w, float h)

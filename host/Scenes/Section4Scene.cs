@@ -23,17 +23,11 @@ public static class Section4Scene
 
 	// ---- shared pieces ----
 
-	static GameObject Art(string name, Transform parent, Vector3 localPos)
-	{
-		GameObject go = ShellScene.Make(name, parent, localPos);
-		ShellScene.Sprite(go);
-		return go;
-	}
 
 	/// <summary>The jerboa (the rabbit's script): walks in from the left edge, its mover calling it back at the end.</summary>
 	static G31_Rabbit Jerboa(Transform root, Vector3 to)
 	{
-		GameObject go = Art("Jerboa", root, new Vector3(-9f, to.y, to.z));
+		GameObject go = ShellScene.Art("Jerboa", root, new Vector3(-9f, to.y, to.z));
 		G31_Rabbit j = ShellScene.Add<G31_Rabbit>(go);
 		j.m_Animator = ShellScene.Add<Animator>(go);
 		j.m_Mover = ShellScene.Add<MovePointToPoint>(go);
@@ -41,7 +35,7 @@ public static class Section4Scene
 		j.m_Mover.m_Point2 = ShellScene.Make("JerboaTo", root, to).transform;
 		j.m_Mover.f_move_time = 1.5f;
 		j.m_Mover.m_script_at_end = j;
-		j.m_Think_Bubble = ShellScene.Add<TimeScale>(Art("ThinkCloud", go.transform, new Vector3(0.9f, 1.6f, -0.1f)));
+		j.m_Think_Bubble = ShellScene.Add<TimeScale>(ShellScene.Art("ThinkCloud", go.transform, new Vector3(0.9f, 1.6f, -0.1f)));
 		j.a_Move_sound = ShellScene.Clip("snd_jerboa_walk");
 		return j;
 	}
@@ -69,7 +63,7 @@ public static class Section4Scene
 	/// <summary>A basket with its mouth and as many slots as seeds go in; it rides the paw at m_Offset.</summary>
 	static G33_Basket Basket(Transform root, int slots)
 	{
-		GameObject go = Art("Basket", root, new Vector3(12f, 0f, -0.5f));
+		GameObject go = ShellScene.Art("Basket", root, new Vector3(12f, 0f, -0.5f));
 		G33_Basket b = ShellScene.Add<G33_Basket>(go);
 		b.m_Point0 = ShellScene.Make("Mouth", go.transform, new Vector3(0f, 0.7f, -0.1f)).transform;
 		b.m_Point2 = new Transform[slots];
@@ -96,7 +90,7 @@ public static class Section4Scene
 	static void Build41(ShellScene s, Transform root)
 	{
 		Game_4_1_manager m = root.GetComponent<Game_4_1_manager>();
-		Art("Background", root, new Vector3(0f, 0f, 5f));
+		ShellScene.Art("Background", root, new Vector3(0f, 0f, 5f));
 
 		// The paw leaves the basket in front of the stalks, close enough that a shaken seed lands
 		// in it before the wind comes.
@@ -109,14 +103,14 @@ public static class Section4Scene
 		m.m_Wind.m_autostartAnim = EAnim.idle;
 		m.m_Wind.m_autodisable = true;
 		C_Animation gust = new C_Animation { m_animName = EAnim.idle, m_FPS = 8f, m_Frames = new GameObject[4] };
-		for (int i = 0; i < 4; i++) gust.m_Frames[i] = Art("Gust_" + i, wind.transform, Vector3.zero);
+		for (int i = 0; i < 4; i++) gust.m_Frames[i] = ShellScene.Art("Gust_" + i, wind.transform, Vector3.zero);
 		m.m_Wind.m_animations = new[] { gust };
 
 		m.m_Spicas = new G41_Spica[5];
 		for (int i = 0; i < 5; i++)
 		{
 			// A stalk sways about its foot; its ear (the part to tap) holds the seeds.
-			GameObject go = Art("Spica_" + i, root, new Vector3(-2f + 1f * i, -1f, 0.2f));
+			GameObject go = ShellScene.Art("Spica_" + i, root, new Vector3(-2f + 1f * i, -1f, 0.2f));
 			go.layer = ShellScene.ItemLayer;
 			BoxCollider2D box = ShellScene.Box2D(go, 0.7f, 1.2f);
 			box.offset = new Vector2(0f, 2.4f);
@@ -124,9 +118,9 @@ public static class Section4Scene
 			spica.m_Busket = basket;
 			spica.m_SinRot = ShellScene.Add<SinRotate>(go);
 			spica.m_SinRot.f_Speed = 1.5f + 0.2f * i;
-			spica.m_SinAccel = ShellScene.Add<SinRotateAccelerator>(Art("Ear", go.transform, new Vector3(0f, 2.4f, -0.05f)));
+			spica.m_SinAccel = ShellScene.Add<SinRotateAccelerator>(ShellScene.Art("Ear", go.transform, new Vector3(0f, 2.4f, -0.05f)));
 			spica.m_Seeds = new Transform[2];
-			for (int k = 0; k < 2; k++) spica.m_Seeds[k] = Art("Seed_" + k, go.transform, new Vector3(-0.12f + 0.24f * k, 2.5f, -0.1f)).transform;
+			for (int k = 0; k < 2; k++) spica.m_Seeds[k] = ShellScene.Art("Seed_" + k, go.transform, new Vector3(-0.12f + 0.24f * k, 2.5f, -0.1f)).transform;
 			spica.a_Work_Sound = ShellScene.Clip("snd_spica_shake");
 		}
 		m.a_Wing_sound = ShellScene.Clip("snd_wind");
@@ -139,23 +133,23 @@ public static class Section4Scene
 	static void Build42(ShellScene s, Transform root)
 	{
 		Game_4_2_manager m = root.GetComponent<Game_4_2_manager>();
-		Art("Background", root, new Vector3(0f, 0f, 5f));
+		ShellScene.Art("Background", root, new Vector3(0f, 0f, 5f));
 		m.m_Jerboa = Jerboa(root, new Vector3(-6.5f, -2.8f, 0f));
 
 		// The side panel: in at the right anchor - 1.5, out at + 3.5; three rows 1.5 apart.
-		GameObject panelGo = Art("Panel", root, new Vector3(12f, 0f, -0.5f));
+		GameObject panelGo = ShellScene.Art("Panel", root, new Vector3(12f, 0f, -0.5f));
 		G13_Panel_RightSide panel = m.m_Panel = ShellScene.Add<G13_Panel_RightSide>(panelGo);
 		panel.m_Offset = new Vector3(-1.5f, 3.5f, 0f);
 		panel.m_Move_Curve = ShellScene.Linear();
 		panel.v_Items_range = new Vector3(-1.5f, 1.5f, -0.25f);
 
 		// The scissors the paw brings: their rest spot (hand + m_Offset) lies inside the hand.
-		GameObject scGo = Art("Scissors", root, new Vector3(12f, -2.5f, -1f));
+		GameObject scGo = ShellScene.Art("Scissors", root, new Vector3(12f, -2.5f, -1f));
 		scGo.layer = ShellScene.ItemLayer;
 		ShellScene.Box2D(scGo, 1f, 0.8f);
 		G42_Scissors scissors = ShellScene.Add<G42_Scissors>(scGo);
 		scissors.m_Cut_Point = Marker("CutPoint", scGo.transform, new Vector3(-0.6f, 0f, 0f));
-		scissors.m_Blade = Art("Blade", scGo.transform, new Vector3(0f, 0f, -0.05f)).transform;
+		scissors.m_Blade = ShellScene.Art("Blade", scGo.transform, new Vector3(0f, 0f, -0.05f)).transform;
 		scissors.m_Dust_PS = ShellScene.Add<ParticleSystem>(ShellScene.Make("Dust", scGo.transform, new Vector3(-0.6f, 0f, -0.1f)));
 		scissors.e_NeedTarget = ETarget.t1;
 		scissors.m_RayMask = 1 << TargetLayer;
@@ -174,15 +168,15 @@ public static class Section4Scene
 			go.layer = ShellScene.ItemLayer;
 			ShellScene.Add<CircleCollider2D>(go).radius = 0.7f;
 			G42_SolomaVal ball = ShellScene.Add<G42_SolomaVal>(go);
-			ball.m_Ball_tr = Art("Ball", go.transform, Vector3.zero).transform;
+			ball.m_Ball_tr = ShellScene.Art("Ball", go.transform, Vector3.zero).transform;
 			ball.m_Rotator = ShellScene.Add<scr_Rotation_by_Distance>(ball.m_Ball_tr.gameObject);
 			ball.m_Rotator.f_Zero_X_pos = to.position.x;
-			ball.m_Icon = Art("Icon", go.transform, new Vector3(0f, 0f, -0.2f));
-			ball.m_Work = Art("Work", go.transform, new Vector3(0f, 0f, -0.05f));
-			ball.m_Hided_Item = Art("Hided", go.transform, new Vector3(-0.3f, 0f, -0.1f));
+			ball.m_Icon = ShellScene.Art("Icon", go.transform, new Vector3(0f, 0f, -0.2f));
+			ball.m_Work = ShellScene.Art("Work", go.transform, new Vector3(0f, 0f, -0.05f));
+			ball.m_Hided_Item = ShellScene.Art("Hided", go.transform, new Vector3(-0.3f, 0f, -0.1f));
 			ball.m_Hided_item_render = ball.m_Hided_Item.GetComponent<SpriteRenderer>();
-			ball.m_Cutted_Item = Art("Cutted", go.transform, new Vector3(0.4f, 0.3f, -0.1f));
-			GameObject contour = Target(Art("Contour", go.transform, new Vector3(0f, 0f, -0.15f)), 1.8f, 1.8f, ETarget.t1);
+			ball.m_Cutted_Item = ShellScene.Art("Cutted", go.transform, new Vector3(0.4f, 0.3f, -0.1f));
+			GameObject contour = Target(ShellScene.Art("Contour", go.transform, new Vector3(0f, 0f, -0.15f)), 1.8f, 1.8f, ETarget.t1);
 			G_Helper helper = ShellScene.Add<G_Helper>(contour);
 			G42_Kontur kontur = ShellScene.Add<G42_Kontur>(contour);
 			kontur.m_points = new[]
@@ -217,12 +211,12 @@ public static class Section4Scene
 			go.layer = ShellScene.ItemLayer;
 			ShellScene.Box2D(go, 1f, 1f);
 			G13_HouseItem part = ShellScene.Add<G13_HouseItem>(go);
-			part.m_Icon = Art("Icon", go.transform, Vector3.zero);
-			part.m_Work = Art("Work", go.transform, Vector3.zero);
+			part.m_Icon = ShellScene.Art("Icon", go.transform, Vector3.zero);
+			part.m_Work = ShellScene.Art("Work", go.transform, Vector3.zero);
 			part.m_Panel = panel;
 			part.e_NeedTarget = ETarget.t2;
 			part.m_RayMask = 1 << TargetLayer;
-			GameObject place = Target(Art("Place_" + i, house, places[i]), 1.2f, 1.2f, ETarget.t2);
+			GameObject place = Target(ShellScene.Art("Place_" + i, house, places[i]), 1.2f, 1.2f, ETarget.t2);
 			part.m_Help_Obj = new[] { ShellScene.Add<G_Helper>(place) };
 			m.m_Items_HouseParts.Add(part);
 		}
@@ -232,8 +226,8 @@ public static class Section4Scene
 		m.m_Items_Doors = new List<G_Following_Item>();
 		for (int i = 0; i < 3; i++)
 		{
-			m.m_Windows[i] = Art("Window_" + (i + 1), house, new Vector3(0.9f, 0.5f, -0.1f));
-			m.m_Doors[i] = Art("Door_" + (i + 1), house, new Vector3(-0.9f, 0.3f, -0.1f));
+			m.m_Windows[i] = ShellScene.Art("Window_" + (i + 1), house, new Vector3(0.9f, 0.5f, -0.1f));
+			m.m_Doors[i] = ShellScene.Art("Door_" + (i + 1), house, new Vector3(-0.9f, 0.3f, -0.1f));
 			m.m_Items_Windows.Add(Choice("WindowChoice_" + (i + 1), root, m, "SetWindow", i + 1));
 			m.m_Items_Doors.Add(Choice("DoorChoice_" + (i + 1), root, m, "SetDoor", i + 1));
 		}
@@ -248,7 +242,7 @@ public static class Section4Scene
 	/// <summary>A window or door option shown on the panel: a panel item that is a button for the manager.</summary>
 	static G_Following_Item Choice(string name, Transform root, Game_4_2_manager m, string function, int option)
 	{
-		GameObject go = Art(name, root, new Vector3(12f, 0f, -0.5f));
+		GameObject go = ShellScene.Art(name, root, new Vector3(12f, 0f, -0.5f));
 		ButtonBase b = ShellScene.Button(go, m, function);
 		b.m_send_params = true;
 		b.m_params._int = option;
@@ -260,7 +254,7 @@ public static class Section4Scene
 	static void Build43(ShellScene s, Transform root)
 	{
 		Game_4_3_manager m = root.GetComponent<Game_4_3_manager>();
-		Art("Background", root, new Vector3(0f, 0f, 5f));
+		ShellScene.Art("Background", root, new Vector3(0f, 0f, 5f));
 		m.m_Jerboa = Jerboa(root, new Vector3(-6.5f, -1f, 0f));
 
 		G33_Basket basket = Basket(root, 10);
@@ -276,8 +270,8 @@ public static class Section4Scene
 			go.layer = ShellScene.ItemLayer;
 			ShellScene.Box2D(go, 0.6f, 0.6f);
 			G33_Carrot seed = ShellScene.Add<G33_Carrot>(go);
-			seed.m_Half = Art("OnGround", go.transform, Vector3.zero);
-			seed.m_Full = Art("Held", go.transform, Vector3.zero);
+			seed.m_Half = ShellScene.Art("OnGround", go.transform, Vector3.zero);
+			seed.m_Full = ShellScene.Art("Held", go.transform, Vector3.zero);
 			seed.e_NeedTarget = ETarget.t3;
 			seed.m_RayMask = 1 << TargetLayer;
 			seed.m_Offset = new Vector3(0f, -0.2f, 0f);

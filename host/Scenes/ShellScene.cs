@@ -53,6 +53,14 @@ public class ShellScene
 		return r;
 	}
 
+	/// <summary>An object with blank art.</summary>
+	public static GameObject Art(string name, Transform parent, Vector3 localPos)
+	{
+		GameObject go = Make(name, parent, localPos);
+		Sprite(go);
+		return go;
+	}
+
 	public static BoxCollider2D Box2D(GameObject go, float w, float h, bool trigger = false)
 	{
 		BoxCollider2D c = go.AddComponent<BoxCollider2D>();
