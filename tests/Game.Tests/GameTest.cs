@@ -29,6 +29,12 @@ public abstract class GameTest
 		return s.Current;
 	}
 
+	/// <summary>Runs frames until the condition holds; fails naming what never happened.</summary>
+	protected static void Until(Func<bool> condition, float maxSeconds, string what)
+	{
+		Assert.True(Engine.RunUntil(condition, maxSeconds), "never happened: " + what + " (t=" + Time.time + ")");
+	}
+
 	/// <summary>Runs until the given manager's scene is entered and its control given back.</summary>
 	protected void WaitScene(Game_Manager manager, float maxSeconds = 10f)
 	{

@@ -15,11 +15,6 @@ public class Section1Tests : GameTest
 	// ---- the player's moves ----
 
 	/// <summary>Lets the game run until it holds, failing with the given reason otherwise.</summary>
-	static void Until(Func<bool> condition, float seconds, string what)
-	{
-		Assert.True(Engine.RunUntil(condition, seconds), what + " (t=" + Time.time + ")");
-	}
-
 	/// <summary>The banana falling nearest the sea (not one being drawn into the basket).</summary>
 	static g_11_Banan Falling(Game_1_1_manager m)
 	{

@@ -9,11 +9,6 @@ public class Section2Tests : GameTest
 {
 	// ---- helpers ----
 
-	static void Until(Func<bool> condition, float maxSeconds, string what)
-	{
-		Assert.True(Engine.RunUntil(condition, maxSeconds), "timed out waiting for " + what);
-	}
-
 	/// <summary>Runs until the given game is the active scene and control is given back.</summary>
 	void UntilScene(string id, float maxSeconds = 15f)
 	{

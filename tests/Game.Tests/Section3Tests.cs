@@ -9,11 +9,6 @@ public class Section3Tests : GameTest
 {
 	// ---- a player's hands ----
 
-	static void Until(Func<bool> condition, float seconds, string what)
-	{
-		Assert.True(Engine.RunUntil(condition, seconds), "never happened: " + what);
-	}
-
 	/// <summary>Finger down on one point, slides to another and stays down there.</summary>
 	void Press(Vector3 from, Vector3 to)
 	{

@@ -14,11 +14,6 @@ public class Section4Tests : GameTest
 
 	T Manager<T>(string id) where T : Game_Manager { return s.roots[id].GetComponent<T>(); }
 
-	static void Until(Func<bool> condition, float maxSeconds, string what)
-	{
-		Assert.True(Engine.RunUntil(condition, maxSeconds), "never happened: " + what);
-	}
-
 	/// <summary>Waits until the given game is on screen and takes input.</summary>
 	void Entered(string id)
 	{
