@@ -36,6 +36,7 @@ public class G61_Sota : G_Following_Item
 	{
 		base.Init_AtStart();
 		m_Honey.localPosition = m_Honey_Point_1.localPosition;
+		m_Honey.gameObject.SetActive(true);
 		transf.position = m_Spawn_Point;
 		m_state = EState.full;
 		Obj.SetActive(false);

@@ -23,6 +23,12 @@ public class TimeScale : GameObj_Base
 		v_defaultScale = transf.localScale;
 	}
 
+	// A scale cut off by a scene switch (its coroutine stopped with the scene) ends at its end state.
+	public override void Init_AtStart()
+	{
+		Stop_Immediately();
+	}
+
 	public void StartScale()
 	{
 		StartScale(true);

@@ -58,6 +58,31 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
+	public void EmptySpriteFinderListsRenderersWithoutArtAndNearlyOneScales_KillRemovesOnlyThose()
+	{
+		Engine.Reset();
+		find_empty_sprites finder = ShellScene.Add<find_empty_sprites>(ShellScene.Make("Finder", null));
+		GameObject blank1 = ShellScene.Make("Blank1", null), blank2 = ShellScene.Make("Blank2", null);
+		ShellScene.Add<SpriteRenderer>(blank1);
+		ShellScene.Add<SpriteRenderer>(blank2);
+		GameObject art = ShellScene.Art("Art", null, Vector3.zero);
+		GameObject nearly = ShellScene.Make("Nearly", null), half = ShellScene.Make("Half", null);
+		nearly.transform.localScale = new Vector3(0.95f, 1f, 1f);
+		half.transform.localScale = new Vector3(0.5f, 1f, 1f);
+
+		finder.b_Find = true;
+		Engine.Frame();
+		Assert.Equal(new[] { blank1, blank2 }, finder.m_empty_renders.Select(r => r.gameObject));
+		Assert.Equal(new[] { nearly.transform }, finder.m_transf_noOne);
+
+		finder.b_Kill = true;
+		Engine.Frame();
+		Assert.True(blank1 == null && blank2 == null);
+		Assert.True(art != null && nearly != null && half != null && finder != null);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void PopupPanelGrowsThroughItsTimeScaleAndHidesWhenShrunk()
 	{
 		Popup_Panel_game panel = null;

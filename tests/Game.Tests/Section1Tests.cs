@@ -14,7 +14,6 @@ public class Section1Tests : GameTest
 
 	// ---- the player's moves ----
 
-	/// <summary>Lets the game run until it holds, failing with the given reason otherwise.</summary>
 	/// <summary>The banana falling nearest the sea (not one being drawn into the basket).</summary>
 	static g_11_Banan Falling(Game_1_1_manager m)
 	{

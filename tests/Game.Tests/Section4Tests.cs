@@ -341,6 +341,28 @@ public class Section4Tests : GameTest
 	}
 
 	[Fact]
+	public void Replay43_ASeedHintCutOffByBack_ComesBackFullSize()
+	{
+		Launch(Section4Scene.Build);
+		Game_4_3_manager m = Manager<Game_4_3_manager>("4_3");
+		SwitchTo("4_3");
+		BasketBrought(m);
+		Func<TimeScale> pulsing = () => m.m_Seeds_Scale.FirstOrDefault(t => t.transform.localScale.x < 0.99f);
+		Until(() => pulsing() != null, m.f_Time_To_Help + 1f, "a hint");
+		// The scene leaves (the press, time_back, then the fade) just after the next hint has begun.
+		ButtonBase back = s.ui.but_BackToMenu.GetComponent<ButtonBase>();
+		Engine.Run(m.f_Time_To_Help - back.m_timePressed - back.m_AfterScaleDelay - m.time_back - s.sm.fadeMiddle + 0.1f);
+		s.Tap(back.transform.position);
+		Until(() => !s.roots["4_3"].activeSelf, 5f, "left");
+		Assert.NotNull(pulsing());
+		Entered("choose");
+
+		SwitchTo("4_3");
+		Assert.All(m.m_Seeds_Scale, seed => Near(Vector3.one, seed.transform.localScale));
+		NoExceptions();
+	}
+
+	[Fact]
 	public void Replay43_AfterBack_StartsClean_WithEveryBasketSlotFree()
 	{
 		Launch(Section4Scene.Build);

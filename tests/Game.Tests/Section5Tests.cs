@@ -9,15 +9,10 @@ public class Section5Tests : GameTest
 {
 	// ---- helpers ----
 
-	void Until(Func<bool> condition, string what, float maxSeconds = 20f)
-	{
-		Assert.True(Engine.RunUntil(condition, maxSeconds), "never happened: " + what);
-	}
-
 	/// <summary>Waits until the item may be taken, then drags it from where it is to the point.</summary>
 	void DragItem(G_Following_Item item, Vector3 to)
 	{
-		Until(() => item.b_mayTaken && s.sm.m_itemController.gameObject.activeSelf, item.name + " takeable");
+		Until(() => item.b_mayTaken && s.sm.m_itemController.gameObject.activeSelf, 20f, item.name + " takeable");
 		s.Drag(item.transform.position, to);
 	}
 
@@ -47,7 +42,7 @@ public class Section5Tests : GameTest
 	/// <summary>Waits for the HUD button to slide on screen, then taps it.</summary>
 	void TapButton(UI_Button_Move button)
 	{
-		Until(() => button.gameObject.activeInHierarchy && Mathf.Abs(button.transform.position.x) < 8.5f && Mathf.Abs(button.transform.position.y) < 4.8f, button.name + " on screen");
+		Until(() => button.gameObject.activeInHierarchy && Mathf.Abs(button.transform.position.x) < 8.5f && Mathf.Abs(button.transform.position.y) < 4.8f, 20f, button.name + " on screen");
 		Engine.Run(0.4f);
 		s.Tap(button.transform.position);
 	}
@@ -65,19 +60,19 @@ public class Section5Tests : GameTest
 		Assert.True(s.WaitControl());
 		Assert.Equal(2f, s.houses[4].transform.position.x, 3);
 		s.Tap(s.houses[4].transform.position);
-		Until(() => s.ActiveRoot == s.roots["5_1"], "house 5 opens 5_1");
+		Until(() => s.ActiveRoot == s.roots["5_1"], 20f, "house 5 opens 5_1");
 		Assert.True(s.WaitControl());
 		Game_5_1_manager m = (Game_5_1_manager)s.Current;
 		Assert.Same(s.roots["5_1"].GetComponent<Game_5_1_manager>(), m);
 
-		Until(() => m.m_Senos.All(h => h.b_mayTaken) && s.sm.m_itemController.gameObject.activeSelf, "the hay on screen");
+		Until(() => m.m_Senos.All(h => h.b_mayTaken) && s.sm.m_itemController.gameObject.activeSelf, 20f, "the hay on screen");
 		Assert.Equal(new Vector3(2f, -1f, 0f), m.m_Cow.transform.position);
 		Assert.True(s.sm.m_Fingers_manager.m_Finger_Touch.gameObject.activeSelf);
 		Vector3 body = m.m_Cow.transform.position + new Vector3(0f, 0.3f, 0f);
 		for (int i = 0; i < 3; i++)
 		{
 			s.Drag(m.m_Senos[i].transform.position, body);
-			Until(() => m.m_JobCounter == i + 1, "hay " + i + " eaten");
+			Until(() => m.m_JobCounter == i + 1, 20f, "hay " + i + " eaten");
 			Assert.False(m.m_Senos[i].gameObject.activeSelf);
 		}
 		Assert.Equal(3, m.m_Cow.m_Animator.triggers.Count(t => t == "_eat"));
@@ -86,16 +81,16 @@ public class Section5Tests : GameTest
 		for (int i = 0; i < 3; i++)
 		{
 			DragItem(m.m_Bidons[i], udder);
-			Until(() => m.m_JobCounter == 4 + i, "can " + i + " milked and home");
+			Until(() => m.m_JobCounter == 4 + i, 20f, "can " + i + " milked and home");
 			Assert.Equal(0.3f, m.m_Bidons[i].m_Milk.localPosition.y, 3);
 		}
 		Assert.Equal(3, m.m_Cow.m_Animator.triggers.Count(t => t == "_milk"));
 
-		Until(() => m.m_Cow.m_Think_Bubble.gameObject.activeSelf, "the cow thinks");
+		Until(() => m.m_Cow.m_Think_Bubble.gameObject.activeSelf, 20f, "the cow thinks");
 		Assert.Equal("_idleSad", m.m_Cow.m_Animator.triggers.Last(t => t.StartsWith("_idle")));
 		Assert.All(m.m_Bidons, b => Assert.False(b.gameObject.activeSelf));
 		TapButton(s.ui.but_Next);
-		Until(() => s.ActiveRoot == s.roots["5_2_0"], "Next opens 5_2_0");
+		Until(() => s.ActiveRoot == s.roots["5_2_0"], 20f, "Next opens 5_2_0");
 		Assert.True(s.WaitControl());
 		Assert.Equal(6, m.m_JobCounter);
 		NoExceptions();
@@ -108,10 +103,10 @@ public class Section5Tests : GameTest
 		SwitchTo("5_2_0");
 		ButtonBase play = s.roots["5_2_0"].GetComponentInChildren<ButtonBase>();
 		C_Finger finger = s.sm.m_Fingers_manager.m_Finger_Touch;
-		Until(() => finger.gameObject.activeSelf, "the hint finger");
+		Until(() => finger.gameObject.activeSelf, 20f, "the hint finger");
 		Assert.Equal((Vector2)play.transform.position, (Vector2)finger.transform.position);
 		s.Tap(play.transform.position);
-		Until(() => s.ActiveRoot == s.roots["5_2_1"], "play opens 5_2_1");
+		Until(() => s.ActiveRoot == s.roots["5_2_1"], 20f, "play opens 5_2_1");
 		Assert.True(s.WaitControl());
 		Assert.True(Reported("audio Sound_One one-shot snd_play"));
 		NoExceptions();
@@ -127,7 +122,7 @@ public class Section5Tests : GameTest
 		float half = wall.size.x / 2.1f, cell = 2f * half / 20f;
 		for (int row = 0; row < loads; row++)
 		{
-			Until(() => tool.b_mayTaken && s.sm.m_itemController.gameObject.activeSelf, tool.name + " back from the bucket, load " + row);
+			Until(() => tool.b_mayTaken && s.sm.m_itemController.gameObject.activeSelf, 20f, tool.name + " back from the bucket, load " + row);
 			float y = c.y - half + cell * row, left = c.x - wall.size.x / 2f - 0.2f;
 			Vector3 at = tool.transform.position;
 			Stroke(at, 2, new Vector3(left, at.y, 0f), new Vector3(left, y, 0f), new Vector3(c.x + half + 0.1f, y, 0f));
@@ -144,7 +139,7 @@ public class Section5Tests : GameTest
 			G_Following_Item piece = m.m_Items_Puzzles[k];
 			Vector3 outline = m.m_Puzzle_Helpers[piece.e_NeedTarget - ETarget.t1].transform.position;
 			DragItem(piece, outline);
-			Until(() => m.m_JobCounter == k + 1, "piece " + k + " placed");
+			Until(() => m.m_JobCounter == k + 1, 20f, "piece " + k + " placed");
 			Assert.Equal((Vector2)outline, (Vector2)piece.transform.position);
 			Engine.Run(0.3f);
 		}
@@ -156,13 +151,13 @@ public class Section5Tests : GameTest
 		// to the bucket), empty, and brings the roller on.
 		BoxCollider2D wall = m.m_Wall_new.GetComponentInChildren<BoxCollider2D>();
 		PaintWall(m.m_Kelma, wall, 8);
-		Until(() => m.m_Brush.b_mayTaken, "the trowel leaves and the roller is ready");
+		Until(() => m.m_Brush.b_mayTaken, 20f, "the trowel leaves and the roller is ready");
 		Assert.False(m.m_Kelma.gameObject.activeSelf);
 		Assert.Equal(0f, m.m_Kelma.m_shtukaturka.color.a);
 		Assert.Equal(5, m.m_JobCounter);
 		Assert.Equal(400, m.m_Kelma.m_Brush_PS.particleCount);
 		PaintWall(m.m_Brush, wall, 8);
-		Until(() => s.ActiveRoot == s.roots["5_2_2"], "the roller leaves and 5_2_2 opens", 30f);
+		Until(() => s.ActiveRoot == s.roots["5_2_2"], 30f, "the roller leaves and 5_2_2 opens");
 		Assert.True(s.WaitControl());
 		Assert.Equal(6, m.m_JobCounter);
 		Assert.Equal(Color.white, m.m_Brush.m_kraska.color);
@@ -184,34 +179,34 @@ public class Section5Tests : GameTest
 		for (int k = 0; k < 5; k++)
 		{
 			DragItem(saw, corners[k].transform.position - tip);
-			Until(() => saw.m_Saw_Mover.transform.localPosition != blade, "the blade saws");
-			Until(() => m.m_JobCounter == k + 1, "corner " + k + " cut");
+			Until(() => saw.m_Saw_Mover.transform.localPosition != blade, 20f, "the blade saws");
+			Until(() => m.m_JobCounter == k + 1, 20f, "corner " + k + " cut");
 			Assert.Equal(blade, saw.m_Saw_Mover.transform.localPosition);
 		}
-		Until(() => corners.All(c => !c.gameObject.activeSelf), "the corners fall away");
+		Until(() => corners.All(c => !c.gameObject.activeSelf), 20f, "the corners fall away");
 
 		for (int k = 0; k < 3; k++)
 		{
 			G_Following_Item desk = m.m_Items_Doski[k];
 			DragItem(saw, desk.transform.position - tip);
-			Until(() => desk.transform.parent == m.m_Panel.transform, "desk " + k + " flies into the panel");
+			Until(() => desk.transform.parent == m.m_Panel.transform, 20f, "desk " + k + " flies into the panel");
 			Assert.True(desk.GetComponent<G52_WoodPiece>().m_Hole.activeSelf);
 		}
-		Until(() => m.m_JobCounter == 12, "the fourth desk follows and the panel leaves");
+		Until(() => m.m_JobCounter == 12, 20f, "the fourth desk follows and the panel leaves");
 		Assert.False(saw.gameObject.activeSelf);
 
 		for (int k = 0; k < 6; k++)
 		{
 			G_Following_Item board = m.m_Items_Zabor[k];
 			DragItem(board, board.m_Help_Obj[0].transform.position);
-			Until(() => m.m_JobCounter == 13 + k, "board " + k + " placed");
+			Until(() => m.m_JobCounter == 13 + k, 20f, "board " + k + " placed");
 			Engine.Run(0.3f);
 		}
 		for (int k = 0; k < 8; k++)
 		{
 			G52_Gvozd nail = (G52_Gvozd)m.m_Items_Gvozdi[k];
 			DragItem(nail, nail.m_Help_Obj[k].transform.position);
-			Until(() => m.m_JobCounter == 19 + k, "nail " + k + " placed");
+			Until(() => m.m_JobCounter == 19 + k, 20f, "nail " + k + " placed");
 			Assert.Equal(LayerMask.NameToLayer("Target2"), nail.gameObject.layer);
 			Engine.Run(0.3f);
 		}
@@ -221,19 +216,19 @@ public class Section5Tests : GameTest
 		{
 			G52_Gvozd nail = (G52_Gvozd)m.m_Items_Gvozdi[k];
 			DragItem(hammer, nail.transform.position);
-			Until(() => m.m_JobCounter == 27 + k, "nail " + k + " hammered");
+			Until(() => m.m_JobCounter == 27 + k, 20f, "nail " + k + " hammered");
 			Assert.Equal(Vector3.one, nail.m_Work.transform.localScale);
 			if (k > 0) continue;
 			// A hammered nail is no target any more: the hammer dropped on it again just goes back.
 			DragItem(hammer, nail.transform.position);
-			Until(() => hammer.b_mayTaken, "the hammer back");
+			Until(() => hammer.b_mayTaken, 20f, "the hammer back");
 			Assert.Equal(27, m.m_JobCounter);
 			Assert.Equal(Vector3.one, nail.m_Work.transform.localScale);
 		}
 
 		// The roller paints 8 rows of the 20x20 grid in one stroke, right and left in turn.
 		G52_Brush roller = m.m_Brush;
-		Until(() => roller.b_mayTaken, "the roller on screen");
+		Until(() => roller.b_mayTaken, 20f, "the roller on screen");
 		Assert.All(m.m_Gvozdi_masks, mask => Assert.True(mask.enabled));
 		BoxCollider2D fence = roller.m_Target_collider;
 		Vector3 c = fence.transform.position;
@@ -247,10 +242,10 @@ public class Section5Tests : GameTest
 			path[2 + 2 * row] = new Vector3(c.x - from, y, 0f);
 		}
 		Stroke(roller.transform.position, 2, path);
-		Until(() => m.m_JobCounter == 36, "painted");
+		Until(() => m.m_JobCounter == 36, 20f, "painted");
 		Assert.Equal(400, roller.m_Brush_PS.particleCount);
 		TapButton(s.ui.but_Next);
-		Until(() => s.ActiveRoot == s.roots["5_3"], "Next opens 5_3");
+		Until(() => s.ActiveRoot == s.roots["5_3"], 20f, "Next opens 5_3");
 		Assert.True(s.WaitControl());
 		NoExceptions();
 	}
@@ -262,7 +257,7 @@ public class Section5Tests : GameTest
 		Game_5_3_manager m = (Game_5_3_manager)SwitchTo("5_3");
 		int start = Engine.Events.Count;
 		G53_Box crate = m.m_Box_for_bidon;
-		Until(() => crate.b_OnScreen, "the crate slides in");
+		Until(() => crate.b_OnScreen, 20f, "the crate slides in");
 		Engine.Run(0.5f);
 		// The crate's arrival starts its hint.
 		Assert.True(s.sm.m_Fingers_manager.m_Finger_Touch.gameObject.activeSelf);
@@ -270,24 +265,24 @@ public class Section5Tests : GameTest
 		for (int k = 0; k < 5; k++)
 		{
 			DragItem(m.m_Bidons[k], crate.transform.position);
-			Until(() => m.m_JobCounter == k + 1, "can " + k + " in the crate");
+			Until(() => m.m_JobCounter == k + 1, 20f, "can " + k + " in the crate");
 			Assert.Same(crate.transform, m.m_Bidons[k].transform.parent);
 			Assert.False(m.m_Bidons[k].b_mayTaken);
 		}
 		// Each can took its own slot.
 		Assert.Equal(5, m.m_Bidons.Select(b => b.transform.localPosition.x).Distinct().Count());
 		Assert.Equal("_idleOpen", m.m_Cow.m_Animator.triggers.Last());
-		Until(() => !crate.gameObject.activeSelf, "the crate leaves with the cans");
+		Until(() => !crate.gameObject.activeSelf, 20f, "the crate leaves with the cans");
 
 		G53_Zabor fence = m.m_Zabor;
 		DragItem(fence, fence.m_Help_Obj[0].transform.position);
-		Until(() => m.m_JobCounter == 6, "the fence piece placed");
-		Until(() => !m.m_Cow.gameObject.activeSelf, "the cow walks off");
+		Until(() => m.m_JobCounter == 6, 20f, "the fence piece placed");
+		Until(() => !m.m_Cow.gameObject.activeSelf, 20f, "the cow walks off");
 		Assert.Equal(m.m_Cow.m_Mover.m_Point2.position, m.m_Cow.transform.position);
 		Assert.True(s.sm.m_Stars_PS_Fullscreen.activeSelf);
-		Until(() => s.sm.m_FinalSalut.m_Effects.Any(e => e.activeSelf), "the salut");
+		Until(() => s.sm.m_FinalSalut.m_Effects.Any(e => e.activeSelf), 20f, "the salut");
 		Assert.True(Reported("audio Sound_One one-shot snd_salut"));
-		Until(() => s.ActiveRoot == s.roots["choose"], "back to the chooser");
+		Until(() => s.ActiveRoot == s.roots["choose"], 20f, "back to the chooser");
 		Assert.True(s.WaitControl());
 		NoExceptions();
 	}
@@ -300,7 +295,7 @@ public class Section5Tests : GameTest
 		Launch(Section5Scene.Build);
 		Game_5_1_manager m = (Game_5_1_manager)SwitchTo("5_1");
 		G51_Seno hay = m.m_Senos[0];
-		Until(() => hay.b_OnScreen && s.sm.m_itemController.gameObject.activeSelf, "the hay on screen");
+		Until(() => hay.b_OnScreen && s.sm.m_itemController.gameObject.activeSelf, 20f, "the hay on screen");
 		Vector3 home = hay.transform.position;
 		Vector3 udder = m.m_Cow.GetComponentInChildren<G51_Vimya>().transform.position;
 		// On the grass, then on the udder (the cans' target): the hay glides home and the mouth closes.
@@ -308,7 +303,7 @@ public class Section5Tests : GameTest
 		{
 			s.Drag(home, drop);
 			Assert.Equal("_idleOpen", m.m_Cow.m_Animator.triggers.Last());
-			Until(() => hay.transform.position == home, "the hay back home");
+			Until(() => hay.transform.position == home, 20f, "the hay back home");
 			Assert.Equal("_idleHappy", m.m_Cow.m_Animator.triggers.Last());
 			Assert.True(hay.b_mayTaken);
 		}
@@ -318,11 +313,11 @@ public class Section5Tests : GameTest
 		// A wall piece on another piece's outline goes back to its slot in the panel, as an icon.
 		Game_5_2_1_manager w = (Game_5_2_1_manager)SwitchTo("5_2_1");
 		G13_HouseItem piece = (G13_HouseItem)w.m_Items_Puzzles[0];
-		Until(() => piece.b_mayTaken && s.sm.m_itemController.gameObject.activeSelf, "the pieces in the panel");
+		Until(() => piece.b_mayTaken && s.sm.m_itemController.gameObject.activeSelf, 20f, "the pieces in the panel");
 		Vector3 slot = piece.transform.position;
 		G_Helper other = w.m_Puzzle_Helpers.First(h => h.m_Tarket_Marker.e_Target != piece.e_NeedTarget);
 		s.Drag(slot, other.transform.position);
-		Until(() => piece.transform.position == slot && piece.b_mayTaken, "the piece back in its slot");
+		Until(() => piece.transform.position == slot && piece.b_mayTaken, 20f, "the piece back in its slot");
 		Assert.True(piece.m_Icon.activeSelf);
 		Assert.False(piece.m_Work.activeSelf);
 		Assert.True(other.gameObject.activeSelf);
@@ -338,16 +333,16 @@ public class Section5Tests : GameTest
 		Game_5_3_manager m = (Game_5_3_manager)SwitchTo("5_3");
 		Vector3[] homes = m.m_Bidons.Select(b => b.transform.position).ToArray();
 		G53_Box crate = m.m_Box_for_bidon;
-		Until(() => crate.b_OnScreen, "the crate slides in");
+		Until(() => crate.b_OnScreen, 20f, "the crate slides in");
 		DragItem(m.m_Bidons[0], new Vector3(0f, 3f, 0f));
-		Until(() => m.m_Bidons[0].transform.position == homes[0] && m.m_Bidons[0].b_mayTaken, "the can back home");
+		Until(() => m.m_Bidons[0].transform.position == homes[0] && m.m_Bidons[0].b_mayTaken, 20f, "the can back home");
 		for (int k = 0; k < 2; k++)
 		{
 			DragItem(m.m_Bidons[k], crate.transform.position);
-			Until(() => m.m_JobCounter == k + 1, "can " + k + " in the crate");
+			Until(() => m.m_JobCounter == k + 1, 20f, "can " + k + " in the crate");
 		}
 		TapButton(s.ui.but_BackToMenu);
-		Until(() => s.ActiveRoot == s.roots["choose"], "Back opens the chooser");
+		Until(() => s.ActiveRoot == s.roots["choose"], 20f, "Back opens the chooser");
 		Assert.True(s.WaitControl());
 
 		SwitchTo("5_3");
@@ -358,13 +353,13 @@ public class Section5Tests : GameTest
 			Assert.Equal(homes[k], m.m_Bidons[k].transform.position);
 			Assert.True(m.m_Bidons[k].b_mayTaken);
 		}
-		Until(() => crate.b_OnScreen, "the crate slides in again");
+		Until(() => crate.b_OnScreen, 20f, "the crate slides in again");
 		for (int k = 0; k < 5; k++)
 		{
 			DragItem(m.m_Bidons[k], crate.transform.position);
-			Until(() => m.m_JobCounter == k + 1, "can " + k + " in the crate again");
+			Until(() => m.m_JobCounter == k + 1, 20f, "can " + k + " in the crate again");
 		}
-		Until(() => !crate.gameObject.activeSelf, "the full crate leaves");
+		Until(() => !crate.gameObject.activeSelf, 20f, "the full crate leaves");
 
 		// 5_2_2: a corner sawn off falls away; after Back it is in its place again, to be sawn.
 		Game_5_2_2_manager f = (Game_5_2_2_manager)SwitchTo("5_2_2");
@@ -372,16 +367,16 @@ public class Section5Tests : GameTest
 		Vector3 at = corner.transform.position;
 		Vector3 tip = f.m_Saw.m_Cut_Point.position - f.m_Saw.transform.position;
 		DragItem(f.m_Saw, at - tip);
-		Until(() => !corner.gameObject.activeSelf, "the corner falls away");
+		Until(() => !corner.gameObject.activeSelf, 20f, "the corner falls away");
 		TapButton(s.ui.but_BackToMenu);
-		Until(() => s.ActiveRoot == s.roots["choose"], "Back opens the chooser");
+		Until(() => s.ActiveRoot == s.roots["choose"], 20f, "Back opens the chooser");
 		Assert.True(s.WaitControl());
 		SwitchTo("5_2_2");
 		Assert.True(corner.gameObject.activeSelf);
 		Assert.Equal(at, corner.transform.position);
 		Assert.True(corner.m_Collider.enabled);
 		DragItem(f.m_Saw, at - tip);
-		Until(() => f.m_JobCounter == 1, "the corner sawn again");
+		Until(() => f.m_JobCounter == 1, 20f, "the corner sawn again");
 		NoExceptions();
 	}
 }

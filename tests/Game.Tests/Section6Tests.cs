@@ -24,10 +24,6 @@ public class Section6Tests : GameTest
 	}
 	static bool Near(Vector3 a, Vector3 b) { return ((Vector2)a - (Vector2)b).magnitude < 0.01f; }
 	void Up() { Engine.TouchUp(); Engine.Frame(); }
-	void Until(Func<bool> condition, float max, string what)
-	{
-		Assert.True(Engine.RunUntil(condition, max), "never happened: " + what);
-	}
 	/// <summary>Drags an item by its centre so that the given point of it lands on the target; it is then on its way.</summary>
 	void DragPointTo(G_Following_Item item, Transform point, Vector3 target)
 	{
@@ -96,6 +92,27 @@ public class Section6Tests : GameTest
 		}
 	}
 
+	/// <summary>Drags comb i into the extractor and turns the handle clockwise until it comes back empty.</summary>
+	void Extract(Game_6_1_manager m, int i)
+	{
+		G61_Sota comb = m.m_Sotas[i];
+		G61_HonetBucket bucket = m.m_HoneyBucket;
+		Until(() => Takeable(comb) && bucket.b_OnScreen, 5f, "comb " + i + " takeable");
+		DragPointTo(comb, comb.transform, bucket.transform.position);
+		Until(() => bucket.m_Arrows.gameObject.activeSelf, 3f, "comb " + i + " in the extractor");
+		Vector3 c = bucket.m_Arrows.transform.position;
+		Down(c + new Vector3(0f, 1.2f, 0f));
+		for (int k = 1; k <= 60 && bucket.m_Arrows.gameObject.activeSelf; k++)
+		{
+			float a = Mathf.PI / 2f - k * 10f * Mathf.Deg2Rad;
+			MoveTo(c + new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0f) * 1.2f, 0f);
+		}
+		Up();
+		Assert.False(bucket.m_Arrows.gameObject.activeSelf, "the handle is still to turn");
+		Until(() => m.m_JobCounter == 16 + i, 5f, "comb " + i + " back empty");
+		Assert.Equal(G61_Sota.EState.empty, comb.m_state);
+	}
+
 	[Fact]
 	public void BeesAreSmokedHivesOpenedCombsSpunAndTheHoneyFillsTheJarThenNextGoesTo62()
 	{
@@ -107,24 +124,7 @@ public class Section6Tests : GameTest
 
 		// Each comb into the extractor, then the handle turned clockwise until it comes back empty.
 		G61_HonetBucket bucket = m.m_HoneyBucket;
-		for (int i = 0; i < 3; i++)
-		{
-			G61_Sota comb = m.m_Sotas[i];
-			Until(() => Takeable(comb) && bucket.b_OnScreen, 5f, "comb " + i + " takeable");
-			DragPointTo(comb, comb.transform, bucket.transform.position);
-			Until(() => bucket.m_Arrows.gameObject.activeSelf, 3f, "comb " + i + " in the extractor");
-			Vector3 c = bucket.m_Arrows.transform.position;
-			Down(c + new Vector3(0f, 1.2f, 0f));
-			for (int k = 1; k <= 60 && bucket.m_Arrows.gameObject.activeSelf; k++)
-			{
-				float a = Mathf.PI / 2f - k * 10f * Mathf.Deg2Rad;
-				MoveTo(c + new Vector3(Mathf.Cos(a), Mathf.Sin(a), 0f) * 1.2f, 0f);
-			}
-			Up();
-			Assert.False(bucket.m_Arrows.gameObject.activeSelf, "the handle is still to turn");
-			Until(() => m.m_JobCounter == 16 + i, 5f, "comb " + i + " back empty");
-			Assert.Equal(G61_Sota.EState.empty, comb.m_state);
-		}
+		for (int i = 0; i < 3; i++) Extract(m, i);
 
 		// The jar comes; a tap on it (the hint's callback) starts the honey; the bear comes, sad.
 		C_Finger hint = s.sm.m_Fingers_manager.m_Finger_Touch;
@@ -155,6 +155,26 @@ public class Section6Tests : GameTest
 		Assert.Equal(15, m.m_JobCounter);
 		DragPointTo(comb, comb.transform, bucket.transform.position);
 		Until(() => bucket.m_Arrows.gameObject.activeSelf, 3f, "comb in the extractor");
+		NoExceptions();
+	}
+
+	[Fact]
+	public void OnASecondVisitTo61EachCombShowsItsHoneyUntilItIsExtracted()
+	{
+		Launch(Section6Scene.Build);
+		Game_6_1_manager m = (Game_6_1_manager)SwitchTo("6_1");
+		SmokeBeesAndOpenHives(m);
+		Extract(m, 0);
+		Assert.False(m.m_Sotas[0].m_Honey.gameObject.activeSelf);
+		TapWhenShown(s.ui.but_BackToMenu);
+		WaitScene("choose");
+
+		SwitchTo("6_1");
+		SmokeBeesAndOpenHives(m);
+		Until(() => Takeable(m.m_Sotas[0]), 5f, "combs out");
+		Assert.All(m.m_Sotas, comb => Assert.True(comb.m_Honey.gameObject.activeInHierarchy, comb.name + " without honey"));
+		Extract(m, 0);
+		Assert.False(m.m_Sotas[0].m_Honey.gameObject.activeSelf);
 		NoExceptions();
 	}
 
