@@ -131,6 +131,12 @@ public class Section4Tests : GameTest
 		Assert.Same(basket.transform, seed.transform.parent);
 	}
 
+	/// <summary>The seed a hint is scaling now (smaller than its full size), or null.</summary>
+	static TimeScale Pulsing(Game_4_3_manager m)
+	{
+		return m.m_Seeds_Scale.FirstOrDefault(t => t.transform.localScale.x < 0.99f);
+	}
+
 	// ---- one play-through per game ----
 
 	[Fact]
@@ -243,22 +249,21 @@ public class Section4Tests : GameTest
 		Game_4_3_manager m = Manager<Game_4_3_manager>("4_3");
 		SwitchTo("4_3");
 		G33_Basket basket = BasketBrought(m);
-		Func<TimeScale> pulsing = () => m.m_Seeds_Scale.FirstOrDefault(t => t.transform.localScale.x < 0.99f);
 
 		IntoBasket(m, basket, m.m_Seeds_Scale[0]);
-		Assert.False(Engine.RunUntil(() => pulsing() != null, m.f_Time_To_Help - 0.1f), "a hint came early");
-		Until(() => pulsing() != null, 0.2f, "a hint after f_Time_To_Help");
-		Assert.Same(m.m_Seeds_parent, pulsing().transform.parent);
+		Assert.False(Engine.RunUntil(() => Pulsing(m) != null, m.f_Time_To_Help - 0.1f), "a hint came early");
+		Until(() => Pulsing(m) != null, 0.2f, "a hint after f_Time_To_Help");
+		Assert.Same(m.m_Seeds_parent, Pulsing(m).transform.parent);
 		Engine.Run(0.5f);
 
 		// Held past the hint time: no hint; let go off the basket: the wait starts again.
 		TimeScale held = m.m_Seeds_Scale[1];
 		Engine.TouchDown(s.ToScreen(held.transform.position));
 		Engine.Frame();
-		Assert.False(Engine.RunUntil(() => pulsing() != null, m.f_Time_To_Help + 1f), "a hint while a seed is held");
+		Assert.False(Engine.RunUntil(() => Pulsing(m) != null, m.f_Time_To_Help + 1f), "a hint while a seed is held");
 		Engine.TouchUp();
 		Engine.Frame();
-		Until(() => pulsing() != null, m.f_Time_To_Help + 0.2f, "a hint after the release");
+		Until(() => Pulsing(m) != null, m.f_Time_To_Help + 0.2f, "a hint after the release");
 		Assert.Equal(1, m.m_JobCounter);
 		NoExceptions();
 	}
@@ -347,14 +352,13 @@ public class Section4Tests : GameTest
 		Game_4_3_manager m = Manager<Game_4_3_manager>("4_3");
 		SwitchTo("4_3");
 		BasketBrought(m);
-		Func<TimeScale> pulsing = () => m.m_Seeds_Scale.FirstOrDefault(t => t.transform.localScale.x < 0.99f);
-		Until(() => pulsing() != null, m.f_Time_To_Help + 1f, "a hint");
+		Until(() => Pulsing(m) != null, m.f_Time_To_Help + 1f, "a hint");
 		// The scene leaves (the press, time_back, then the fade) just after the next hint has begun.
 		ButtonBase back = s.ui.but_BackToMenu.GetComponent<ButtonBase>();
 		Engine.Run(m.f_Time_To_Help - back.m_timePressed - back.m_AfterScaleDelay - m.time_back - s.sm.fadeMiddle + 0.1f);
 		s.Tap(back.transform.position);
 		Until(() => !s.roots["4_3"].activeSelf, 5f, "left");
-		Assert.NotNull(pulsing());
+		Assert.NotNull(Pulsing(m));
 		Entered("choose");
 
 		SwitchTo("4_3");
