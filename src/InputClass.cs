@@ -9,6 +9,8 @@ public class InputClass : MonoBehaviour
 
 	private CGesture _gesture = new CGesture();
 	private float m_TouchTime = 0.0f;
+	private bool b_mouse;
+	private float m_PressTime;
 	
 	/// <summary>
 	/// Read-only view of the 0.25 s double-tap window.
@@ -28,15 +30,15 @@ public class InputClass : MonoBehaviour
 
 	void Update()
 	{
-		// The mouse, and touches reported as the mouse, are read here and touches again in
-		// LateUpdate, so receivers may see the same touch twice in a frame.
-		if (!MouseCheck())
-			TouchCheck();
+		// The mouse, and touches reported as the mouse, are read here; LateUpdate reads touches
+		// only in a frame where the mouse reported nothing, so each touch is sent once.
+		b_mouse = MouseCheck();
 	}
 
 	void LateUpdate()
 	{
-		TouchCheck();
+		if (!b_mouse)
+			TouchCheck();
 	}
 
 	public bool MouseCheck() 
@@ -49,6 +51,7 @@ public class InputClass : MonoBehaviour
 			_gesture.deltaPos = Vector2.zero;
 			_gesture.phase = TouchPhase.Began;
 			_gesture.timeTap = Time.time;
+			m_PressTime = Time.time;
 			SendGesture(_gesture.startPoint, _gesture.startPoint, _gesture.timeTap, 1, _gesture.phase, _gesture.deltaPos);
 			output = true;
 		}
@@ -61,7 +64,7 @@ public class InputClass : MonoBehaviour
 			
 			_gesture.phase = TouchPhase.Moved;
 			
-			SendGesture(_gesture.startPoint, _gesture.endPoint, Time.time - _gesture.timeTap, 1, _gesture.phase, _gesture.deltaPos);
+			SendGesture(_gesture.startPoint, _gesture.endPoint, Time.time - m_PressTime, 1, _gesture.phase, _gesture.deltaPos);
 			output = true;
 		}
 		else if (Input.GetMouseButtonUp(0))
@@ -72,11 +75,10 @@ public class InputClass : MonoBehaviour
 			
 			_gesture.phase = TouchPhase.Ended;
 			
-			// timeTap turns from a start time into a duration here, and the value then sent is
-			// current time minus that duration, not the duration.
-			_gesture.timeTap = Time.time - _gesture.timeTap;
+			// The hold duration is sent, measured from the press (SendGesture overwrites timeTap).
+			_gesture.timeTap = Time.time - m_PressTime;
 			
-			SendGesture(_gesture.startPoint, _gesture.endPoint, Time.time - _gesture.timeTap, 1, _gesture.phase, _gesture.deltaPos);
+			SendGesture(_gesture.startPoint, _gesture.endPoint, _gesture.timeTap, 1, _gesture.phase, _gesture.deltaPos);
 			output = true;
 		}
 		
@@ -85,10 +87,13 @@ public class InputClass : MonoBehaviour
 	
 	private void SendTouchToControllers(CGesture _gesture)
 	{
-		for (int i = 0; i < m_TouchReceivers.Count; i++) 
+		// A copy is walked, so a receiver that removes itself (hidden by this gesture) does not
+		// make the next one miss it; one removed meanwhile is skipped.
+		TouchReceiver[] _receivers = m_TouchReceivers.ToArray();
+		for (int i = 0; i < _receivers.Length; i++) 
 		{
-			if (m_TouchReceivers[i] != null)
-				m_TouchReceivers[i].OnGesture(_gesture);
+			if (_receivers[i] != null && m_TouchReceivers.Contains(_receivers[i]))
+				_receivers[i].OnGesture(_gesture);
 		}
 	}
 

@@ -8,7 +8,12 @@ using Xunit;
 public class GestureRecorder : TouchReceiver
 {
 	public readonly List<string> seen = new List<string>();
-	public override void OnGesture(CGesture gesture) { seen.Add(gesture.phase + ":" + gesture.type); }
+	public float endTime;
+	public override void OnGesture(CGesture gesture)
+	{
+		seen.Add(gesture.phase + ":" + gesture.type);
+		if (gesture.phase == TouchPhase.Ended) endTime = gesture.timeTap;
+	}
 }
 
 public class HelpersAndInputTests : GameTest
@@ -54,7 +59,7 @@ public class HelpersAndInputTests : GameTest
 	}
 
 	[Fact]
-	public void MouseAndTouchBothReachReceiversAsBefore()
+	public void MouseAndTouchBothReachReceiversOnceAFrame()
 	{
 		GestureRecorder rec = null;
 		Launch(sc =>
@@ -66,7 +71,7 @@ public class HelpersAndInputTests : GameTest
 		rec.Initilization();
 
 		ShellScene.TapScreen(new Vector2(960f, 100f));
-		Assert.Equal(new[] { "Began:none", "Began:none", "Ended:tap", "Ended:doubleTap" }, rec.seen);
+		Assert.Equal(new[] { "Began:none", "Ended:tap" }, rec.seen);
 
 		rec.seen.Clear();
 		Engine.Run(0.5f);
@@ -79,6 +84,8 @@ public class HelpersAndInputTests : GameTest
 		Engine.MouseUp();
 		Engine.Frame();
 		Assert.Equal(new[] { "Began:none", "Moved:point", "Moved:point", "Ended:swipe" }, rec.seen);
+		// The release tells how long the button was held: three frames.
+		Assert.Equal(3f / 60f, rec.endTime, 3);
 		// The swipe made with the mouse slid the houses.
 		Engine.Run(0.5f);
 		Assert.Equal(0f, Global.f_Choose_X_last, 3);
