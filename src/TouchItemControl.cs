@@ -115,7 +115,7 @@ public class TouchItemControl : TouchReceiver {
 		Vector3 _pos2 = _pos1 + _item.m_ItemOffset;
 
 		Vector3 _pos3 = _item.transf.localScale;
-		Vector3 _pos4 = _pos3 + _item.m_Item_ScaleOffset;
+		Vector3 _pos4 = _item.m_Item_ScaleDefault + _item.m_Item_ScaleOffset;
 		bool _scale = _item.m_Item_ScaleOffset == Vector3.zero ? false : true;
 
 		
@@ -149,6 +149,8 @@ public class TouchItemControl : TouchReceiver {
 		float t = 0;
 		while(t < 1)
 		{
+			// Taken again before it shrank back: the pick-up tween scales it from here.
+			if(_item.transf.parent == transf) yield break;
 			if(_scale){
 				_item.transf.localScale = Vector3.Lerp(_pos3, _pos4, t);
 			}

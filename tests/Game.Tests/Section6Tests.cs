@@ -334,6 +334,19 @@ public class Section6Tests : GameTest
 		Assert.Equal(0, m.m_JobCounter);
 		Assert.True(((G13_HouseItem)part).m_Icon.activeSelf);
 		Assert.False(part.m_Help_Obj[0].gameObject.activeSelf);
+		// Let go on its slot and taken again at once, a part that grows when taken grows to that size, not past it.
+		part.m_Item_ScaleOffset = new Vector3(0.2f, 0.2f, 0f);
+		Down(slot);
+		Engine.Run(0.2f);
+		Up();
+		Until(() => Takeable(part), 1f, "part back, still shrinking");
+		Down(slot);
+		Engine.Run(0.3f);
+		Assert.Equal(1.2f, part.transform.localScale.x, 2);
+		Up();
+		Until(() => Takeable(part), 3f, "part back again");
+		Engine.Run(0.3f);
+		Assert.Equal(1f, part.transform.localScale.x, 2);
 		DragPointTo(part, part.transform, part.m_Help_Obj[0].transform.position);
 		Until(() => m.m_JobCounter == 1, 3f, "part placed");
 		NoExceptions();
