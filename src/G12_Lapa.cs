@@ -47,7 +47,8 @@ public class G12_Lapa : GameObj_Base {
 		StopAllCoroutines ();
 		coroutine_Wait = null;
 		m_currentItem = -1;
-		m_state = 0;
+		// Parked off screen, as after a move out, so the first NextItem starts at once.
+		m_state = 3;
 		m_need_Item = false;
 		delayedNextItem = false;
 		for (int i=0; i<m_items.Length; i++) {
@@ -107,11 +108,11 @@ public class G12_Lapa : GameObj_Base {
 	}
 
 	/// <summary>
-	/// Only when the hand is still (off screen or just reset) can the next item start; otherwise
-	/// the request waits until the hand reaches state 3.
+	/// Only when the hand is off screen (state 3, also after a reset) can the next item start;
+	/// otherwise the request waits until the hand reaches state 3.
 	/// </summary>
 	public void NextItem(){
-		if (m_state == 3 || m_state == 0) {
+		if (m_state == 3) {
 			delayedNextItem = false;
 			m_currentItem++;
 			TakeItem (false);

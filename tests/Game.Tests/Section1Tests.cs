@@ -335,6 +335,22 @@ public class Section1Tests : GameTest
 	}
 
 	[Fact]
+	public void Hand_1_2_AskedForTheNextToolWhileItSlidesIn_FinishesBringingTheScissorsFirst()
+	{
+		Launch(Section1Scene.Build);
+		Game_1_2_manager m = Assert.IsType<Game_1_2_manager>(SwitchTo("1_2"));
+		G12_Lapa hand = m.m_Lapa;
+		Until(() => hand.m_render.enabled && hand.m_state == 0, 5f, "the hand never came");
+		Engine.Run(0.1f);
+		hand.NextItem();
+		Assert.Equal(0, hand.GetCurrentItemNumber());
+		Until(() => hand.m_state == 1, 2f, "the hand never stopped");
+		Assert.Equal(5f, hand.transform.position.x, 3);
+		Assert.Same(hand.m_items[0]._item, hand.GetCurrentItem());
+		NoExceptions();
+	}
+
+	[Fact]
 	public void Replay_1_3_AfterLeavingMidDecorationStartsWithoutNextAndNeedsAColourFirst()
 	{
 		Launch(Section1Scene.Build);
