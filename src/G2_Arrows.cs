@@ -16,8 +16,7 @@ public class G2_Arrows : TouchReceiver
 	//меняется ли масштаб (уменьшается ли) при вращении
 	public bool b_Use_Scale = true;
 	/// <summary>
-	/// x is the start scale, y the minimum and z the amount shrunk per second; y is not read in the
-	/// code shown.
+	/// x is the start scale, y the minimum and z the amount shrunk per second of turning.
 	/// </summary>
 	public Vector3 f_scale = new Vector3(1f, 0.5f, 1f); // x - нач, y - мин, z - коэфф уменьш (для времени)
 	public bool b_decrise = true;
@@ -65,6 +64,7 @@ public class G2_Arrows : TouchReceiver
 	public void ReinitScale()
 	{
 		v_start_scale = new Vector3(f_scale.x,f_scale.x,f_scale.x);
+		f_current_scale = f_scale.x;
 		m_lastGesturePos = new Vector2(111f, 111f);
 		if(m_Sprite != null)
 		{
@@ -183,9 +183,8 @@ public class G2_Arrows : TouchReceiver
 			m_target_script.WorkSetup(true);
 		}
 
-		// Scale falls by f_scale.z per second of turning with no lower bound, so it can reach zero
-		// or go negative.
-		f_current_scale -= f_scale.z * Time.deltaTime;
+		// Scale falls by f_scale.z per second of turning, down to f_scale.y.
+		f_current_scale = Mathf.Max(f_scale.y, f_current_scale - f_scale.z * Time.deltaTime);
 
 		if(b_Use_Scale)
 			m_Sprite.localScale = new Vector3(f_current_scale, f_current_scale, f_current_scale);

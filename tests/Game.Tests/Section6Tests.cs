@@ -109,6 +109,8 @@ public class Section6Tests : GameTest
 		}
 		Up();
 		Assert.False(bucket.m_Arrows.gameObject.activeSelf, "the handle is still to turn");
+		// The ring shrank while it turned, down to its minimum.
+		Assert.Equal(bucket.m_Arrows.f_scale.y, bucket.m_Arrows.m_Sprite.localScale.x, 3);
 		Until(() => m.m_JobCounter == 16 + i, 5f, "comb " + i + " back empty");
 		Assert.Equal(G61_Sota.EState.empty, comb.m_state);
 	}
