@@ -44,11 +44,15 @@ public class g_11_ProgressBar : GameObj_Base
 		}
 		else
 		{
-			// A coroutine cannot start on an inactive object, so when inactive the animated update
-			// is skipped and the scale stays as it was.
+			// A coroutine cannot start on an inactive object, so when inactive the scale is set at
+			// once.
 			if (Obj.activeInHierarchy && Obj.activeSelf == true)
 			{
 				StartCoroutine (ISetScale (v_Scale_Range.x + f_scale_len * f_Value));
+			}
+			else
+			{
+				m_Line.localScale = new Vector3 (v_Scale_Range.x + f_scale_len * f_Value, 1, 1);
 			}
 		}
 	}
@@ -58,12 +62,12 @@ public class g_11_ProgressBar : GameObj_Base
 		var scale1 = m_Line.localScale.x;
 		var scale2 = _value;
 
-		// The loop ends with t just under 1, so the final scale can fall slightly short of the
-		// target.
+		// The loop ends with t just under 1, so the target scale is set after it.
 		for (var t = 0f; t < 1; t += Time.deltaTime / f_time_scale)
 		{
 			m_Line.localScale = new Vector3 (Mathf.Lerp (scale1, scale2, t), 1, 1);
 			yield return null;
 		}
+		m_Line.localScale = new Vector3 (scale2, 1, 1);
 	}
 }

@@ -128,9 +128,16 @@ public class Section1Tests : GameTest
 		s.Tap(s.houses[0].transform.position);
 		ArriveAt("1_1");
 		Game_1_1_manager m = Assert.IsType<Game_1_1_manager>(s.Current);
+		// A bar that grows to each value over an eighth of a second reaches each one.
+		m.m_Progress_Bar.b_Instantly = false;
+		m.m_Progress_Bar.f_time_scale = 0.125f;
 
+		CatchBananas(m, 9);
+		Engine.Run(0.3f);
+		Assert.Equal(3.6f, m.m_Progress_Bar.m_Line.localScale.x, 3);
 		CatchBananas(m, 10);
 		Assert.Equal(10, m.m_JobCounter);
+		Engine.Run(0.3f);
 		Assert.Equal(4f, m.m_Progress_Bar.m_Line.localScale.x, 3);
 
 		TapNext();
