@@ -66,10 +66,10 @@ public class g_11_Monkey : TouchReceiver
 
 	public override void OnGesture (CGesture gesture)
 	{
-		// A touch outside m_Resolution is ignored completely, including its end phase, so the
-		// speed is left as it was.
+		// A touch outside m_Resolution is ignored, except its end phase, which stops the monkey
+		// below.
 		m_InZone = m_Resolution.Contains (gesture.endPoint);
-		if (m_InZone == false) return;
+		if (m_InZone == false && gesture.phase != TouchPhase.Ended && gesture.phase != TouchPhase.Canceled) return;
 		if (m_enabled == false) return; // выключение монкея
 
 		if (gesture.type == CGesture.EType.point)

@@ -72,7 +72,8 @@ public static class Section1Scene
 		// is no longer high enough to be caught again as it falls out.
 		GameObject monkeyGo = ShellScene.Make("Monkey", root, new Vector3(0f, -2.6f, 0f));
 		g_11_Monkey monkey = m.m_Monkey = ShellScene.Add<g_11_Monkey>(monkeyGo);
-		monkey.activeZone = new Rect(0f, 0f, 1f, 1f);
+		// Touches steer the monkey in the lower half of the screen.
+		monkey.activeZone = new Rect(0f, 0f, 1f, 0.5f);
 		monkey.m_Camera = s.cam;
 		monkey.m_Animator = ShellScene.Add<Animator>(monkeyGo);
 		monkey.m_Monkey_Body = ShellScene.Art("Body", monkeyGo.transform, Vector3.zero).transform;

@@ -248,6 +248,28 @@ public class Section1Tests : GameTest
 	}
 
 	[Fact]
+	public void Monkey_1_1_RunsToTheFingerAndStopsWhenItIsLiftedEvenAboveTheGround()
+	{
+		Launch(Section1Scene.Build);
+		Game_1_1_manager m = Assert.IsType<Game_1_1_manager>(SwitchTo("1_1"));
+		Transform monkey = m.m_Monkey.transform;
+		Engine.TouchDown(s.ToScreen(new Vector3(-6f, -3.5f, 0f)));
+		Engine.Run(0.2f);
+		Assert.True(monkey.position.x < -0.5f, "the monkey did not run");
+		Assert.True(s.sm.m_sound_manager.m_Sound_Loop.isPlaying);
+		// The finger slides up out of the monkey's zone and is lifted there.
+		Engine.TouchMove(s.ToScreen(new Vector3(-6f, 3f, 0f)));
+		Engine.Frame();
+		Engine.TouchUp();
+		Engine.Frame();
+		float x = monkey.position.x;
+		Engine.Run(0.3f);
+		Assert.Equal(x, monkey.position.x);
+		Assert.False(s.sm.m_sound_manager.m_Sound_Loop.isPlaying);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void Scissors_1_2_DroppedOffTheLineReturnAndTheLineHides()
 	{
 		Launch(Section1Scene.Build);
