@@ -68,7 +68,7 @@ public class C_FingerSlide : TouchReceiver
 					OnSwiped();
 				}
 		}
-		else
+		else if (!m_swiped)
 		{
 			if (gesture.type == CGesture.EType.none)
 				StartCoroutine(IDelayedOnTapped());
@@ -85,7 +85,7 @@ public class C_FingerSlide : TouchReceiver
 	private IEnumerator IDelayedOnTapped()
 	{
 		yield return new WaitForSeconds(f_TouchTime);
-		OnSwiped();
+		if (!m_swiped) OnSwiped();
 	}
 	
 	private void OnSwiped()

@@ -45,8 +45,8 @@ public class G12_Leaf : GameObj_Base {
 		// Reparented one level up so the fall is not moved by the original holder.
 		transf.SetParent (m_parent.parent);
 		Vector3 pos1 = new Vector3(transf.position.x, transf.position.y, transf.position.z + m_Offset.z);
-		// The fall target adds pos1.z to the z again, so depth changes by about the current z.
-		Vector3 pos2 = pos1 + new Vector3(m_Offset.x, m_Offset.y, pos1.z);
+		// The fall keeps the depth set above.
+		Vector3 pos2 = pos1 + new Vector3(m_Offset.x, m_Offset.y, 0f);
 		Quaternion rot1 = transf.rotation;
 		float _z_angle = Random.Range(v_Fall_Z_Angle.x, v_Fall_Z_Angle.y); 
 		// Rotation goes linearly from zero up to the chosen random angle over f_Fall_Time.

@@ -155,8 +155,8 @@ public class G52_Brush : G_Following_Item
                     m_Brush_PS.transform.position = new Vector3(_x, _y, m_Brush_point.position.z);
                     m_Brush_PS.Emit(1);
                     //
-                    int cell_x = Mathf.Clamp((int)_x, 0, mxCell);
-                    int cell_y = Mathf.Clamp((int)_y, 0, mxCell);
+                    int cell_x = Mathf.Clamp(i, 0, mxCell);
+                    int cell_y = Mathf.Clamp(j, 0, mxCell);
                     m_Cells[cell_x, cell_y] = true;
                 }
             }

@@ -19,7 +19,7 @@ public class G61_Hive : G_Following_Item
 		base.Init_AtStart ();
 		b_OnGesture = false;
 		m_Rooth.position = m_rooth_point_1.position;
-		m_Rooth.rotation = m_rooth_point_1.localRotation;
+		m_Rooth.rotation = m_rooth_point_1.rotation;
 	}
 	public IEnumerator IRoothSlide(bool _open)
 	{

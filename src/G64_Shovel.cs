@@ -19,13 +19,17 @@ public class G64_Shovel : G_Following_Item {
 
     #region THING
 
+    public override void Init()
+    {
+        base.Init();
+		// The rest pose is recorded once, so On_Screen can undo a pose left by an interrupted dig.
+		v_Pivot_def_pos = m_Pivot_tr.localPosition;
+    }
+
     public override void Init_AtStart()
     {
         base.Init_AtStart();
         transf.position = m_Spawn_Point;
-		// The rest pose is recorded at each start so On_Screen can undo a pose left by an
-		// interrupted dig.
-		v_Pivot_def_pos = m_Pivot_tr.localPosition;
     }
 
     public override void On_Screen()

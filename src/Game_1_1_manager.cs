@@ -153,11 +153,11 @@ public class Game_1_1_manager : Game_Manager
 			m_resp_point_temp.Add (m_Banan_resp_points [0]); // центр ближе, берем лев и прав
 			m_resp_point_temp.Add (m_Banan_resp_points [2]);
 		}
-		else if (dist1 < dist2 && dist1 < dist3)
+		else if (dist1 <= dist2 && dist1 <= dist3)
 		{
 			m_resp_point_temp.Add (m_Banan_resp_points [1]); // слева, далее центр
 		}
-		else if (dist3 < dist1 && dist3 < dist2)
+		else if (dist3 <= dist1 && dist3 <= dist2)
 		{
 			m_resp_point_temp.Add (m_Banan_resp_points [1]); // справа, далее центр
 		}

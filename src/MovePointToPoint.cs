@@ -79,7 +79,8 @@ public class MovePointToPoint : GameObj_Base
         if( Obj.activeInHierarchy )
         {
             // Starting by name lets StopCoroutine-by-name and StopAllCoroutines reach it; it never
-            // starts on an inactive object.
+            // starts on an inactive object. A move still running is stopped first.
+            StopCoroutine( "I_Move" );
             StartCoroutine( "I_Move", from1to2 );
         }
     }//end of public void Play( bool from1to2, bool _useX )
@@ -92,6 +93,7 @@ public class MovePointToPoint : GameObj_Base
 
         if( Obj.activeInHierarchy )
         {
+            StopCoroutine( "I_Move" );
             StartCoroutine( "I_Move", from1to2 );
         }
     }//end of public void PlayY( bool from1to2, bool _useY )

@@ -57,12 +57,13 @@ public class Obj_Shaker : GameObj_Base
             this.b_work = true;
         }//end of if( !this.b_work )
         
-        // Resetting the counter on a repeat Play prolongs the shake, and starts another coroutine
-        // next to the running one.
+        // Resetting the counter on a repeat Play prolongs the shake; the running shake is stopped
+        // so that only one moves the object.
         this.i_current_counter = 0;
 
         if( Obj.activeInHierarchy )
         {
+            StopAllCoroutines();
             if( this.b_Local )
             {
                 StartCoroutine( "IShakeLocal" );

@@ -66,5 +66,6 @@ public class find_empty_sprites : MonoBehaviour
         {
             DestroyImmediate(el.gameObject);
         }
+        m_empty_renders.Clear();
     }
 }
