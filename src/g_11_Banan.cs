@@ -86,7 +86,8 @@ public class g_11_Banan : GameObj_Base
 	{
 		if (col.CompareTag ("Target"))
 		{
-			// For sec: and only into an empty basket, which holds one banana at a time.
+			// For sec:
+			// A basket holds one banana at a time, so only an empty one catches.
 			if (transf.position.y - col.transform.position.y >= 0.1f && col.GetComponent <g_11_Busket>().m_Banan == null)
 			{
 				m_Busket = col.GetComponent <g_11_Busket>();
