@@ -256,7 +256,7 @@ public class Section1Tests : GameTest
 		Engine.TouchDown(s.ToScreen(new Vector3(-6f, -3.5f, 0f)));
 		Engine.Run(0.2f);
 		Assert.True(monkey.position.x < -0.5f, "the monkey did not run");
-		Assert.True(s.sm.m_sound_manager.m_Sound_Loop.isPlaying);
+		Assert.True(s.sound.m_Sound_Loop.isPlaying);
 		// The finger slides up out of the monkey's zone and is lifted there.
 		Engine.TouchMove(s.ToScreen(new Vector3(-6f, 3f, 0f)));
 		Engine.Frame();
@@ -265,7 +265,7 @@ public class Section1Tests : GameTest
 		float x = monkey.position.x;
 		Engine.Run(0.3f);
 		Assert.Equal(x, monkey.position.x);
-		Assert.False(s.sm.m_sound_manager.m_Sound_Loop.isPlaying);
+		Assert.False(s.sound.m_Sound_Loop.isPlaying);
 		NoExceptions();
 	}
 
@@ -374,7 +374,7 @@ public class Section1Tests : GameTest
 		hand.NextItem();
 		Assert.Equal(0, hand.GetCurrentItemNumber());
 		Until(() => hand.m_state == 1, 2f, "the hand never stopped");
-		Assert.Equal(5f, hand.transform.position.x, 3);
+		Assert.Equal(hand.moveXto, hand.transform.position.x, 3);
 		Assert.Same(hand.m_items[0]._item, hand.GetCurrentItem());
 		NoExceptions();
 	}
