@@ -229,7 +229,7 @@ public class Game_1_1_manager : Game_Manager
 		// Не белее установленого колличество чтоб не ушло в минус счетчик
 		if (m_JobCounter <= i_Need_Bananas)
 		{
-			m_Progress_Bar.SetValue ((float)m_JobCounter / (float)i_Need_Bananas);
+			m_Progress_Bar.SetValue ((float)m_JobCounter / i_Need_Bananas);
 			if (m_JobCounter == i_Need_Bananas)
 			{
 				Win();
