@@ -146,8 +146,7 @@ public class G12_Axe : G_Following_Item
 	{
 		var pos1 = transf.position;
 		var pos2 = new Vector3 (_targetPos.x, _targetPos.y, transf.position.z) + m_Offset;
-		var t1 = 0.2f;
-		for (var t=0f; t<1; t+= Time.deltaTime/t1)
+		for (var t=0f; t<1; t+= Time.deltaTime/0.2f)
 		{
 			transf.position = Vector3.Lerp (pos1, pos2, t);
 			yield return null;
