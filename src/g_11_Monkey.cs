@@ -74,10 +74,10 @@ public class g_11_Monkey : TouchReceiver
 
 		if (gesture.type == CGesture.EType.point)
 		{
-			Vector3 v = m_Camera.ScreenToWorldPoint (gesture.endPoint);
+			Vector3 fingerPos = m_Camera.ScreenToWorldPoint (gesture.endPoint);
 
 			// Left
-			if (v.x < transf.position.x - 0.025f && b_block_rotate == false)
+			if (fingerPos.x < transf.position.x - 0.025f && b_block_rotate == false)
 			{
 				// Скорость назад поставить только на один раз
 				if (f_speed == 0)
@@ -90,7 +90,7 @@ public class g_11_Monkey : TouchReceiver
 				m_Monkey_Body.localScale = Vector3.one;
 			}
 			// Right
-			else if (v.x > transf.position.x + 0.025f && b_block_rotate == false)
+			else if (fingerPos.x > transf.position.x + 0.025f && b_block_rotate == false)
 			{
 				// Скорость вперед поставить только на один раз
 				if (f_speed == 0)
