@@ -9,7 +9,7 @@ public class G21_Fish : GameObj_Base
 	public SpriteRenderer m_render;
 	private Vector2 v_X_range_game;
 	public Vector2 v_SpeedRange = Vector2.one;
-	private Vector3 f_speed = Vector3.zero;
+	private Vector3 v_speed = Vector3.zero;
 
 	public override void Init()
 	{
@@ -31,7 +31,7 @@ public class G21_Fish : GameObj_Base
 		m_render.flipX = _pos.x > 0? false: true;
 		// A fish spawned on the right swims left and vice versa; the sprite is flipped to face
 		// left-to-right travel.
-		f_speed.x = (_pos.x > 0? -1: 1)*Random.Range(v_SpeedRange.x,v_SpeedRange.y);
+		v_speed.x = (_pos.x > 0? -1: 1)*Random.Range(v_SpeedRange.x,v_SpeedRange.y);
 		Obj.SetActive(true);
 		m_enabled = true;
 	}
@@ -39,10 +39,10 @@ public class G21_Fish : GameObj_Base
 	{
 		if(m_enabled) 
 		{
-			transf.position += Find.dt*f_speed;
+			transf.position += Find.dt*v_speed;
 			// Only the edge in the direction of travel is checked, so a fish spawned outside the
 			// opposite edge still crosses.
-			if(f_speed.x < 0 && transf.position.x < v_X_range_game.x || f_speed.x > 0 && transf.position.x > v_X_range_game.y) 
+			if(v_speed.x < 0 && transf.position.x < v_X_range_game.x || v_speed.x > 0 && transf.position.x > v_X_range_game.y) 
 			{
 				Init_AtStart();
 			}
