@@ -62,11 +62,11 @@ public class G21_Pinguin : TouchReceiver
 		// The hook rides at the rod's tip every frame, offset by f_X_koef of the rod's length
 		// along its angle.
 		float _angle = m_Fishing_Rod.transform.rotation.eulerAngles.z;
-		Vector3 _pos = new Vector2(Mathf.Cos(_angle*Mathf.Deg2Rad),Mathf.Sin(_angle*Mathf.Deg2Rad));
-		Vector3 _verx = m_Fishing_Rod.transform.position + _pos * f_X_koef * m_Fishing_Rod.localScale.x;
+		Vector3 _dir = new Vector2(Mathf.Cos(_angle*Mathf.Deg2Rad),Mathf.Sin(_angle*Mathf.Deg2Rad));
+		Vector3 _tip = m_Fishing_Rod.transform.position + _dir * f_X_koef * m_Fishing_Rod.localScale.x;
 		// A small forward Z step keeps the hook drawn in front of the rod.
-		_verx.z -= 0.01f;
-		m_Fishing_Hook.transf.position = _verx;
+		_tip.z -= 0.01f;
+		m_Fishing_Hook.transf.position = _tip;
 		m_Fishing_Hook.transf.rotation = m_Fishing_Rod.rotation * Quaternion.Euler(new Vector3(0,0,90));
 
 		if(b_catching) 
@@ -241,8 +241,8 @@ public class G21_Pinguin : TouchReceiver
     {
     	Gizmos.color = Color.green;
 		float _angle = m_Fishing_Rod.transform.rotation.eulerAngles.z;
-		Vector3 _pos = new Vector2(Mathf.Cos(_angle*Mathf.Deg2Rad),Mathf.Sin(_angle*Mathf.Deg2Rad));
-        Gizmos.DrawWireSphere(m_Fishing_Rod.transform.position + _pos * f_X_koef * m_Fishing_Rod.localScale.x, 0.025f);
+		Vector3 _dir = new Vector2(Mathf.Cos(_angle*Mathf.Deg2Rad),Mathf.Sin(_angle*Mathf.Deg2Rad));
+        Gizmos.DrawWireSphere(m_Fishing_Rod.transform.position + _dir * f_X_koef * m_Fishing_Rod.localScale.x, 0.025f);
 
 
 		Gizmos.color = Color.red;
