@@ -22,7 +22,7 @@ public class G21_Pinguin : TouchReceiver
 	private float f_z;	
 	public float f_FishRod_UpDown_time = 0.25f;	
 	public float f_Fish_drop_time = 0.5f;	
-	public Vector2 v_Fish_Rotate_Angle = new Vector3(270,400);
+	public Vector2 v_Fish_Rotate_Angle = new Vector2(270,400);
 
 	public G21_FishHookDetector m_Fishing_Hook;
 	bool b_catching = false;
