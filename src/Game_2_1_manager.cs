@@ -60,7 +60,7 @@ public class Game_2_1_manager : Game_Manager {
 		// the target.
 		if (m_JobCounter <= i_Need_Fish) {
 			// Fill fraction, e.g. 3 of 10 fish gives 0.3.
-			m_Progress_Bar.SetValue((float)m_JobCounter / (float)i_Need_Fish);
+			m_Progress_Bar.SetValue((float)m_JobCounter / i_Need_Fish);
 			if (m_JobCounter == i_Need_Fish) {
 				Win();
 			}
