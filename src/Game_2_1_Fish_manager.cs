@@ -12,7 +12,7 @@ public class Game_2_1_Fish_manager : GameObj_Base {
 	private Vector2 v_X_range_game;
 	public Vector2 v_Y_range = new Vector2(-1.2f, -1.452f);
 
-	private List<G21_Fish> m_fish_temp = new List<G21_Fish>();
+	private List<G21_Fish> m_free_fishes = new List<G21_Fish>();
 
 	private float f_z = -1f;
 
@@ -59,17 +59,17 @@ public class Game_2_1_Fish_manager : GameObj_Base {
 		float _random_z = f_z + _random_y * .1f;
 		Vector3 _rand_position = new Vector3(_random_x, _random_y, _random_z);
 
-		m_fish_temp.Clear();
+		m_free_fishes.Clear();
 		for (int i = 0; i < m_Fishes.Length; i++) {
 			if (m_Fishes[i].Obj.activeSelf == false) {
-				m_fish_temp.Add(m_Fishes[i]);
+				m_free_fishes.Add(m_Fishes[i]);
 			}
 		}
-		if (m_fish_temp.Count > 0) {
+		if (m_free_fishes.Count > 0) {
 			// Picks uniformly from inactive fish only; if every fish is active, nothing spawns
 			// this tick.
-			int _rand_index = Mathf.RoundToInt(Random.value * (m_fish_temp.Count - 1));
-			m_fish_temp[_rand_index].Spawn(_rand_position);
+			int _rand_index = Mathf.RoundToInt(Random.value * (m_free_fishes.Count - 1));
+			m_free_fishes[_rand_index].Spawn(_rand_position);
 		}
 	}
 
