@@ -20,8 +20,8 @@ public class G21_FishHookDetector : GameObj_Base
 	{
 		if(col.CompareTag("Target") && m_enabled) 
 		{
-			// Only fish at or below the hook count, so a fish touched on the way down from above
-			// is ignored.
+			// Only fish at or below the hook count, so a fish the hook has already passed below is
+			// ignored.
 			if(col.transform.position.y <= transf.position.y) 
 			{
 				m_enabled = false;

@@ -73,7 +73,7 @@ public class G22_Termometr : GameObj_Base {
 
 		yield return new WaitForSeconds(1);
 
-		// This call starts the freezing in the scene manager.
+		// This call starts the freezing in the game manager.
 		m_game_manager.Complite("Thermo", true);
 	}
 }

@@ -55,7 +55,7 @@ public class Game_2_1_Fish_manager : GameObj_Base {
 		// opening batch is spread across the visible width (0.85).
 		float _random_x = _inGame ? Random.value > .5f ? v_X_range_game.y : v_X_range_game.x : Random.Range(v_X_range_first.x, v_X_range_first.y);
 		float _random_y = Random.Range(v_Y_range.x, v_Y_range.y);
-		// Lower fish get a larger z, so higher fish draw in front; e.g. y -1.2 gives z -1.12.
+		// Lower fish get a smaller z, so they draw in front of higher ones; e.g. y -1.2 gives z -1.12.
 		float _random_z = f_z + _random_y * .1f;
 		Vector3 _rand_position = new Vector3(_random_x, _random_y, _random_z);
 
@@ -66,7 +66,7 @@ public class Game_2_1_Fish_manager : GameObj_Base {
 			}
 		}
 		if (m_free_fishes.Count > 0) {
-			// Picks uniformly from inactive fish only; if every fish is active, nothing spawns
+			// Picks at random from inactive fish only; if every fish is active, nothing spawns
 			// this tick.
 			int _rand_index = Mathf.RoundToInt(Random.value * (m_free_fishes.Count - 1));
 			m_free_fishes[_rand_index].Spawn(_rand_position);
