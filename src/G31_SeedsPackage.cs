@@ -59,7 +59,7 @@ public class G31_SeedsPackage : G_Following_Item
 
         public override bool Verify(Vector3 _ver_Point)
             {
-                bool _true = false;
+                bool _return = false;
 
                 // Searches a radius of 0.1 around the pivot and keeps the nearest Target-tagged
                 // collider as the candidate.
@@ -68,7 +68,7 @@ public class G31_SeedsPackage : G_Following_Item
                 if(colliders.Length > 0)
                 {
                     float dist = 888.0f;
-                    int number = -1;
+                    int nearest = -1;
                     for(int i = 0; i < colliders.Length; i ++)
                     {
                         if(colliders[i].CompareTag("Target"))
@@ -76,26 +76,26 @@ public class G31_SeedsPackage : G_Following_Item
                             float tmpDist = ((Vector2)_ver_Point - (Vector2)colliders[i].transform.position).magnitude;
                             if(tmpDist < dist)
                             {
-                                number = i;
+                                nearest = i;
                                 dist = tmpDist;
                             }
                         }
                     }
-                    if(number >= 0)
+                    if(nearest >= 0)
                     {
-                        m_target = colliders[number].transform.GetComponent<scr_Target_Marker>();
+                        m_target = colliders[nearest].transform.GetComponent<scr_Target_Marker>();
 
                         if(m_target != null)
                         {
                             if(m_target.e_Target == e_NeedTarget)
                             {
-                                _true = true;
+                                _return = true;
                             }
                         }
                     }
                 }
 
-                return _true;
+                return _return;
             }
 
         public override void On_Resp()
