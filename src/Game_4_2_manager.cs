@@ -18,7 +18,7 @@ public class Game_4_2_manager : Game_Manager
     /// Index into m_Items_SolomaBalls; advanced only by INextBall, so the list needs one ball per
     /// rolling stage.
     /// </summary>
-    int i_current_snowball = 0;
+    int i_current_ball = 0;
     bool b_TakeBall = false;
 
     public List<G_Following_Item> m_Items_HouseParts;
@@ -75,7 +75,7 @@ public class Game_4_2_manager : Game_Manager
 
         b_TakeBall = false;
 
-        i_current_snowball = 0;
+        i_current_ball = 0;
     }
 
     public override void ActivateControl()
@@ -88,7 +88,7 @@ public class Game_4_2_manager : Game_Manager
     {
         yield return new WaitForSeconds(0.25f);
         m_Panel.SetItems(null);
-        m_Items_SolomaBalls[i_current_snowball].Spawn();
+        m_Items_SolomaBalls[i_current_ball].Spawn();
         yield return new WaitForSeconds(1f);
         Fingers_Manager.insta.StartFinger(m_Help_Fingers[0]);
         Scene_Manager.insta.m_itemController.Initilization();
@@ -106,7 +106,7 @@ public class Game_4_2_manager : Game_Manager
         // another ball follows.
         if (m_JobCounter == 0 || m_JobCounter == 2 || m_JobCounter == 4)
         {
-            m_Items_SolomaBalls[i_current_snowball].Taken();
+            m_Items_SolomaBalls[i_current_ball].Taken();
         }
         else
             if
@@ -133,7 +133,7 @@ public class Game_4_2_manager : Game_Manager
     {
         if (m_JobCounter == 0 || m_JobCounter == 2 || m_JobCounter == 4)
         {
-            m_Items_SolomaBalls[i_current_snowball].Helps_Off();
+            m_Items_SolomaBalls[i_current_ball].Helps_Off();
         }
 
         if (m_JobCounter >= 6 && m_JobCounter < 9)
@@ -145,9 +145,9 @@ public class Game_4_2_manager : Game_Manager
     IEnumerator INextBall()
     {
         yield return new WaitForSeconds(0.5f);
-        i_current_snowball++;
+        i_current_ball++;
         // No bounds check: reached only at counts 1 and 3, so it gets indices 1 and 2.
-        m_Items_SolomaBalls[i_current_snowball].Spawn();
+        m_Items_SolomaBalls[i_current_ball].Spawn();
     }
 
     public override void JobComplite()
@@ -157,7 +157,7 @@ public class Game_4_2_manager : Game_Manager
         // Counts 1, 3 and 5 mark a ball carried away; the paw shows up shortly after.
         if (m_JobCounter == 1 || m_JobCounter == 3 || m_JobCounter == 5)
         {
-            m_Items_SolomaBalls[i_current_snowball].WorkComplite();
+            m_Items_SolomaBalls[i_current_ball].WorkComplite();
             StartCoroutine("IDelayedHand");
         }
         else
@@ -306,7 +306,7 @@ public class Game_4_2_manager : Game_Manager
             {
                 if (m_JobCounter == 1 || m_JobCounter == 3 || m_JobCounter == 5)
                 {
-                    m_Items_SolomaBalls[i_current_snowball].ItemFree();
+                    m_Items_SolomaBalls[i_current_ball].ItemFree();
                 }
             }
             else
