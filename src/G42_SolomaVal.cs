@@ -127,7 +127,7 @@ public class G42_SolomaVal : G_Following_Item
             {
                 if (transf.position.x < m_BallPointR)
                 {
-                    float g = Time.deltaTime;
+                    float f_dt = Time.deltaTime;
 
                     if (gesturePoint.x < transf.position.x && transf.position.x > m_BallPointL)
                     {
@@ -142,7 +142,7 @@ public class G42_SolomaVal : G_Following_Item
                         Vector3 v_temp = transf.position;
                         // Moves a fraction of the gap to the finger each frame, scaled by frame
                         // time and f_move_speed, so it eases toward the touch.
-                        v_temp.x += (gesturePoint.x - v_temp.x) * g * f_move_speed;
+                        v_temp.x += (gesturePoint.x - v_temp.x) * f_dt * f_move_speed;
 
                         // A step that would leave the range is dropped whole: no position change
                         // and no progress counted.
@@ -168,7 +168,7 @@ public class G42_SolomaVal : G_Following_Item
                             i_Slide = 2;
                         }
                         Vector3 v_temp = transf.position;
-                        v_temp.x += (gesturePoint.x - v_temp.x) * g * f_move_speed;
+                        v_temp.x += (gesturePoint.x - v_temp.x) * f_dt * f_move_speed;
 
                         if (v_temp.x <= m_BallPointR)
                         {
