@@ -62,8 +62,8 @@ public class G51_Kelma : G_Following_Item
         // Dividing by 2.1 instead of 2 pulls each edge slightly inside the collider.
         m_Collider_borders = new Rect(m_Target_collider.transform.position.x - m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y + m_Target_collider.size.y / (2f + value), m_Target_collider.transform.position.x + m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y - m_Target_collider.size.y / (2f + value));
         // Cell width from right minus left; a 2.1-unit wide collider gives 2.0/20 = 0.1 per cell.
-        cell_x_offset = (m_Collider_borders.width - m_Collider_borders.x) / (float)i_cell_step;
-        cell_y_offset = (m_Collider_borders.y - m_Collider_borders.height) / (float)i_cell_step;
+        cell_x_offset = (m_Collider_borders.width - m_Collider_borders.x) / i_cell_step;
+        cell_y_offset = (m_Collider_borders.y - m_Collider_borders.height) / i_cell_step;
         //
         m_shtukaturka.gameObject.SetActive(false);
         // Cached colour so each dip in cement can restore full alpha without losing the tint.
@@ -317,8 +317,8 @@ public class G51_Kelma : G_Following_Item
             {
                 if (!m_Cells[i, j])
                 {
-                    float _x = m_Collider_borders.x + cell_x_offset * (float)i;
-                    float _y = m_Collider_borders.height + cell_y_offset * (float)j;
+                    float _x = m_Collider_borders.x + cell_x_offset * i;
+                    float _y = m_Collider_borders.height + cell_y_offset * j;
                     m_Brush_PS.transform.position = new Vector3(_x, _y, m_Brush_point.position.z);
                     m_Brush_PS.Emit(1);
                     //
@@ -353,8 +353,8 @@ public class G51_Kelma : G_Following_Item
                 // Grid is null before Init runs in the editor.
                 if(m_Cells != null)
                 {
-                    float _x = m_Collider_borders.x + cell_x_offset * (float)i;
-                    float _y = m_Collider_borders.height + cell_y_offset * (float)j;
+                    float _x = m_Collider_borders.x + cell_x_offset * i;
+                    float _y = m_Collider_borders.height + cell_y_offset * j;
                     //
                     if (m_Cells[i, j])
                         Gizmos.color = Color.red;

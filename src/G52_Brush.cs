@@ -35,8 +35,8 @@ public class G52_Brush : G_Following_Item
         // Rect holds the corners left, top, right, bottom, shrunk inward by using 2.1 instead of
         // 2.
         m_Collider_borders = new Rect(m_Target_collider.transform.position.x - m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y + m_Target_collider.size.y / (2f + value), m_Target_collider.transform.position.x + m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y - m_Target_collider.size.y / (2f + value));
-        cell_x_offset = (m_Collider_borders.width - m_Collider_borders.x) / (float)i_cell_step;
-        cell_y_offset = (m_Collider_borders.y - m_Collider_borders.height) / (float)i_cell_step;
+        cell_x_offset = (m_Collider_borders.width - m_Collider_borders.x) / i_cell_step;
+        cell_y_offset = (m_Collider_borders.y - m_Collider_borders.height) / i_cell_step;
     }
 
 
@@ -150,8 +150,8 @@ public class G52_Brush : G_Following_Item
             {
                 if (!m_Cells[i, j])
                 {
-                    float _x = m_Collider_borders.x + cell_x_offset * (float)i;
-                    float _y = m_Collider_borders.height + cell_y_offset * (float)j;
+                    float _x = m_Collider_borders.x + cell_x_offset * i;
+                    float _y = m_Collider_borders.height + cell_y_offset * j;
                     m_Brush_PS.transform.position = new Vector3(_x, _y, m_Brush_point.position.z);
                     m_Brush_PS.Emit(1);
                     //
@@ -184,8 +184,8 @@ public class G52_Brush : G_Following_Item
             {
                 if(m_Cells != null)
                 {
-                    float _x = m_Collider_borders.x + cell_x_offset * (float)i;
-                    float _y = m_Collider_borders.height + cell_y_offset * (float)j;
+                    float _x = m_Collider_borders.x + cell_x_offset * i;
+                    float _y = m_Collider_borders.height + cell_y_offset * j;
                     //
                     if (!m_Cells[i, j])
                     {

@@ -49,8 +49,8 @@ public class Game_5_2_1_manager : Game_Manager
         {
             // Rounding a scaled Random.value gives indexes 0..Count-1; the end indexes come up
             // about half as often.
-            int rnd1 = Mathf.RoundToInt(Random.value * (float)(m_Items_Puzzles.Count - 1));
-            int rnd2 = Mathf.RoundToInt(Random.value * (float)(m_Items_Puzzles.Count - 1));
+            int rnd1 = Mathf.RoundToInt(Random.value * (m_Items_Puzzles.Count - 1));
+            int rnd2 = Mathf.RoundToInt(Random.value * (m_Items_Puzzles.Count - 1));
             G_Following_Item _item = m_Items_Puzzles[rnd1];
             m_Items_Puzzles[rnd1] = m_Items_Puzzles[rnd2];
             m_Items_Puzzles[rnd2] = _item;
