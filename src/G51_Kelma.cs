@@ -57,10 +57,10 @@ public class G51_Kelma : G_Following_Item
         // 160 cells finishes the job.
         i_target_cells = Mathf.RoundToInt(i_cell_step * i_cell_step * i_target_percent);
         //
-        float value = 0.1f;
+        float _error = 0.1f;
         // Rect fields are used as corners, not size: x=left, y=top, width=right, height=bottom.
         // Dividing by 2.1 instead of 2 pulls each edge slightly inside the collider.
-        m_Collider_borders = new Rect(m_Target_collider.transform.position.x - m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y + m_Target_collider.size.y / (2f + value), m_Target_collider.transform.position.x + m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y - m_Target_collider.size.y / (2f + value));
+        m_Collider_borders = new Rect(m_Target_collider.transform.position.x - m_Target_collider.size.x / (2f + _error), m_Target_collider.transform.position.y + m_Target_collider.size.y / (2f + _error), m_Target_collider.transform.position.x + m_Target_collider.size.x / (2f + _error), m_Target_collider.transform.position.y - m_Target_collider.size.y / (2f + _error));
         // Cell width from right minus left; a 2.1-unit wide collider gives 2.0/20 = 0.1 per cell.
         cell_x_offset = (m_Collider_borders.width - m_Collider_borders.x) / i_cell_step;
         cell_y_offset = (m_Collider_borders.y - m_Collider_borders.height) / i_cell_step;

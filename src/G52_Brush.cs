@@ -31,10 +31,10 @@ public class G52_Brush : G_Following_Item
         // Done at 240 free of 400 cells with the defaults, so 160 cells must be painted.
         i_target_cells = Mathf.RoundToInt(i_cell_step * i_cell_step * i_target_percent);
         //
-        float value = 0.1f;
+        float _error = 0.1f;
         // Rect holds the corners left, top, right, bottom, shrunk inward by using 2.1 instead of
         // 2.
-        m_Collider_borders = new Rect(m_Target_collider.transform.position.x - m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y + m_Target_collider.size.y / (2f + value), m_Target_collider.transform.position.x + m_Target_collider.size.x / (2f + value), m_Target_collider.transform.position.y - m_Target_collider.size.y / (2f + value));
+        m_Collider_borders = new Rect(m_Target_collider.transform.position.x - m_Target_collider.size.x / (2f + _error), m_Target_collider.transform.position.y + m_Target_collider.size.y / (2f + _error), m_Target_collider.transform.position.x + m_Target_collider.size.x / (2f + _error), m_Target_collider.transform.position.y - m_Target_collider.size.y / (2f + _error));
         cell_x_offset = (m_Collider_borders.width - m_Collider_borders.x) / i_cell_step;
         cell_y_offset = (m_Collider_borders.y - m_Collider_borders.height) / i_cell_step;
     }
