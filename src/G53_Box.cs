@@ -35,15 +35,15 @@ public class G53_Box : G_Following_Item
 
 	public Vector3 GetPoint2()
 	{
-		Vector3 v = Vector3.zero;
+		Vector3 _slot = Vector3.zero;
 		// This picks a random free slot and removes it, so there must be no more cans than
 		// m_Point2 entries; an empty list throws.
 		int ind = Mathf.RoundToInt(Random.value * (m_Points2list.Count-1));
-		v = m_Points2list[ind].position;
+		_slot = m_Points2list[ind].position;
 
 		m_Points2list.RemoveAt(ind);
 
-		return v;
+		return _slot;
 	}
 
 	void OnDrawGizmos()
