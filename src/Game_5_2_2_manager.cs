@@ -110,7 +110,7 @@ public class Game_5_2_2_manager : Game_Manager
 	{
 		base.JobComplite ();
 		
-		// Five corner cuts done: the saw slows to m_Saw_Speed.y and the first desk becomes usable.
+		// Five corner cuts done: cutting takes m_Saw_Speed.y per unit and the first desk becomes usable.
 		if(m_JobCounter == 5)
 		{
 			m_Saw.f_cutting_Speed = m_Saw_Speed.y;
