@@ -50,7 +50,7 @@ public class G61_Smoker : G_Following_Item
 		{
 			// A zero-direction raycast acts as a point test at the kick point, so the 3.1 distance
 			// has no effect.
-			hitInfo = Physics2D.Raycast((Vector2)m_Kick_Point.position, Vector2.zero, 3.1f, (int)m_RayMask);
+			hitInfo = Physics2D.Raycast((Vector2)m_Kick_Point.position, Vector2.zero, 3.1f, m_RayMask);
 			if(hitInfo)
 			{
 				G61_Bee bee = hitInfo.collider.GetComponent<G61_Bee>();

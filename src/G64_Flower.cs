@@ -25,7 +25,7 @@ public class G64_Flower : GameObj_Base
 
         // With 4 sprites, d is 0.25 and the ranges are 0-0.25, 0.25-0.5 and so on. Shared edges
         // can match two slices in the same call.
-        float d = 1f / (float)m_Flowers.Length;
+        float d = 1f / m_Flowers.Length;
         float f = 0;
 
         for (int i = 0; i < m_Flowers.Length; ++i)
@@ -53,7 +53,7 @@ public class G64_Flower : GameObj_Base
 
         // Each watering call adds one step. With i_WaterCounterNeed 50, the 25th call gives f 0.5.
         // The clamp keeps extra calls at 1.
-        float f = (float)i_WaterCounter / (float)i_WaterCounterNeed;
+        float f = (float)i_WaterCounter / i_WaterCounterNeed;
         f = Mathf.Clamp01(f);
 
         for (int i = 0; i < v_color_range.Length; ++i)
