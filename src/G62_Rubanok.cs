@@ -163,12 +163,11 @@ public class G62_Rubanok : G_Following_Item
         }
     }
 
-    void DrawLine(Vector3 tPos)
+    void DrawLine(Vector3 _touchPos)
     {
         if (!SoundManager.insta.m_Sound_Loop.isPlaying)
             SoundManager.insta.m_Sound_Loop.Play();
 
-        Vector3 _touchPos = tPos;
         float _distance_old = ((Vector2)m_Brevno.m_Lines[i_current_line].m_Point1.position - (Vector2)transf.position).magnitude;
         float _distance_new = ((Vector2)m_Brevno.m_Lines[i_current_line].m_Point1.position - (Vector2)_touchPos).magnitude;
         // Eases the travelled distance toward the touch and normalises it by the line length; for

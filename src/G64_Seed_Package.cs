@@ -74,25 +74,24 @@ public class G64_Seed_Package : G_Following_Item
         {
             // 888 is a start distance larger than any overlap within the 0.1 radius, so the first
             // Target hit is always taken, and a nearer one after it replaces it.
-            float f = 888f;
-            int j = -1;
+            float nearestDist = 888f;
+            int nearest = -1;
             for (int i = 0; i < hit.Length; i++)
             {
                 if (hit[i].CompareTag("Target"))
                 {
-                    Vector2 v = _ver_Point - hit[i].transform.position;
-                    float f1 = v.magnitude;
-                    if (f1 < f)
+                    float dist = ((Vector2)_ver_Point - (Vector2)hit[i].transform.position).magnitude;
+                    if (dist < nearestDist)
                     {
-                        j = i;
-                        f = f1;
+                        nearest = i;
+                        nearestDist = dist;
                     }
                 }
             }
             // The nearest Target found decides.
-            if (j >= 0)
+            if (nearest >= 0)
             {
-                m_target = hit[j].transform.GetComponent<scr_Target_Marker>();
+                m_target = hit[nearest].transform.GetComponent<scr_Target_Marker>();
                 if (m_target != null)
                 {
                     if (m_target.e_Target == e_NeedTarget)
