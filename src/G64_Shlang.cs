@@ -61,7 +61,7 @@ public class G64_Shlang : G_Following_Item {
     {
         if (m_enabled)
         {
-            if (Verify1(m_Water_Point.position))
+            if (VerifyFlower(m_Water_Point.position))
             {
                 // Animation and looping sound start only on the frame water first reaches a
                 // flower, and stop on the frame it leaves.
@@ -88,7 +88,7 @@ public class G64_Shlang : G_Following_Item {
         }
     }
 
-    bool Verify1(Vector3 _ver_Point)
+    bool VerifyFlower(Vector3 _ver_Point)
     {
         bool b = false;
         // A zero-direction raycast only tests the point itself.

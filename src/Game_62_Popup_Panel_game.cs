@@ -102,12 +102,12 @@ public class Game_62_Popup_Panel_game : TouchReceiver
         {
             // Rounding makes the first and last points half as likely as the middle ones; for
             // example, with 5 points, index 0 comes only from values below 0.125.
-            int _count = Mathf.RoundToInt(Random.value * (b_resp_enable.Length-1));
+            int _index = Mathf.RoundToInt(Random.value * (b_resp_enable.Length-1));
 
-            if (!b_resp_enable[_count] && _count != i_last_resp)
+            if (!b_resp_enable[_index] && _index != i_last_resp)
             {
-                _select = _count;
-                b_resp_enable[_count] = true;
+                _select = _index;
+                b_resp_enable[_index] = true;
                 break;
             }
         }

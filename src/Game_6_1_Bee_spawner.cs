@@ -74,7 +74,7 @@ public class Game_6_1_Bee_spawner : GameObj_Base
 		// Each spawn gets a z 0.01 closer to the camera, so later bees draw on top.
 		_z -= 0.01f;
 		_pos.z = _z;
-		bool _fpos;
+		bool _occupied;
 		do
 		{
 			float _rand = Random.value;
@@ -95,23 +95,23 @@ public class Game_6_1_Bee_spawner : GameObj_Base
 				_pos.x = rect_Spawn_range.width;
 			}
 			float _buf = 0.2f;
-			_fpos = false;
+			_occupied = false;
 			for(int i = 0; i < m_Bees.Length; i ++)
 			{
 				if(m_Bees[i].Obj.activeSelf)
 				{
-					float _m = ((Vector2)m_Bees[i].transf.position - (Vector2)_pos).magnitude;
+					float _dist = ((Vector2)m_Bees[i].transf.position - (Vector2)_pos).magnitude;
 					// Retries while an active bee is within 0.2 units; if every spot were taken
 					// this loop would not end.
-					if(_m < _buf)
+					if(_dist < _buf)
 					{
-						_fpos = true;
+						_occupied = true;
 						break;
 					}
 				}
 			}
 		}
-		while(_fpos);
+		while(_occupied);
 		return _pos;
 	}
 }
