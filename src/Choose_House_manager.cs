@@ -101,7 +101,7 @@ public class Choose_House_manager : Game_Manager
 
                 do
                 {
-                    _random_minigames = Mathf.RoundToInt(Random.value * (float)(m_minigames_temp.Count - 1));
+                    _random_minigames = Mathf.RoundToInt(Random.value * (m_minigames_temp.Count - 1));
                 }
                 while (m_minigames_temp[_random_minigames] == i_last_random);
 

@@ -549,10 +549,10 @@ public class Scene_Manager : MonoBehaviour {
     /// </summary>
     void f_CollectAllObjects()
     {
-        _corr = Resources.FindObjectsOfTypeAll<xCorrection>() as xCorrection[];
-        _GOs = Resources.FindObjectsOfTypeAll<GameObj_Base>() as GameObj_Base[];
-        _scenes = Resources.FindObjectsOfTypeAll<Game_Manager>() as Game_Manager[];
-        _sprite_anims = Resources.FindObjectsOfTypeAll<SpriteObjAnimation>() as SpriteObjAnimation[];
+        _corr = Resources.FindObjectsOfTypeAll<xCorrection>();
+        _GOs = Resources.FindObjectsOfTypeAll<GameObj_Base>();
+        _scenes = Resources.FindObjectsOfTypeAll<Game_Manager>();
+        _sprite_anims = Resources.FindObjectsOfTypeAll<SpriteObjAnimation>();
 
         for (int i = 0; i < _scenes.Length; i++)
         {

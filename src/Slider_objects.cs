@@ -23,7 +23,7 @@ public class Slider_objects : TouchReceiver
 
         transf.localPosition = Vector3.zero;
 
-        _deltaX = (v_X_range.y - v_X_range.x) / (float)(m_Objects.Length - 1);
+        _deltaX = (v_X_range.y - v_X_range.x) / (m_Objects.Length - 1);
 
         v_X_range_2 = new Vector2(v_X_range.x + _deltaX, v_X_range.y - _deltaX);
 
@@ -32,7 +32,7 @@ public class Slider_objects : TouchReceiver
         {
             int _sin = i % 2;
 
-            m_Objects[i].localPosition = new Vector3(v_X_range.x + _deltaX * (float)i, (_sin == 0 ? m_Offset.y : -m_Offset.y) + m_Offset.z, m_Objects[i].localPosition.z);
+            m_Objects[i].localPosition = new Vector3(v_X_range.x + _deltaX * i, (_sin == 0 ? m_Offset.y : -m_Offset.y) + m_Offset.z, m_Objects[i].localPosition.z);
 
             m_Objects[i].gameObject.SetActive(true);
         }
