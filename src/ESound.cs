@@ -1,6 +1,6 @@
 /// <summary>
-/// Sound effects played through SoundManager. none must stay 0: callers test against 0 for "no
-/// sound". s_None is mapped to no clip, so it is silent too.
+/// Sound effects played through SoundManager. none must stay 0, the value of an unset field: it
+/// means "no sound". s_None is mapped to no clip, so it is silent too.
 /// </summary>
 public enum ESound
 {

@@ -139,10 +139,10 @@ public class MovePointToPoint : GameObj_Base
         transf.position = pos2;
 
         // A value of 0 in ESound means no end sound.
-        if( this.a_EndSound != 0 )
+        if( this.a_EndSound != ESound.none )
         {
             SoundManager.insta.PlaySound( this.a_EndSound, this );
-        }//end of if( this.a_EndSound != 0 )
+        }//end of if( this.a_EndSound != ESound.none )
 
         if( m_script_at_end != null )
         {

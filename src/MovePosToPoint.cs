@@ -75,7 +75,7 @@ public class MovePosToPoint : GameObj_Base
 
 		yield return new WaitForSeconds( _delay );
 
-		if( _soundStart != 0 )
+		if( _soundStart != ESound.none )
 		{
 			SoundManager.insta.PlaySound( _soundStart, this );
 		}
