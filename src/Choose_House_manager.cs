@@ -8,7 +8,7 @@ public class Choose_House_manager : Game_Manager
     public MiniGame_House[] m_Minigames;
     public Slider_objects m_Slider;
 
-    MiniGame_House i_last_random;
+    MiniGame_House m_last_random;
 
     List<MiniGame_House> m_minigames_temp = new List<MiniGame_House>();
 
@@ -18,7 +18,7 @@ public class Choose_House_manager : Game_Manager
     {
         base.Init_AtStart();
         
-        i_last_random = null;
+        m_last_random = null;
     }
 
     public override void ActivateControl()
@@ -103,9 +103,9 @@ public class Choose_House_manager : Game_Manager
                 {
                     _random_minigames = Mathf.RoundToInt(Random.value * (m_minigames_temp.Count - 1));
                 }
-                while (m_minigames_temp[_random_minigames] == i_last_random);
+                while (m_minigames_temp[_random_minigames] == m_last_random);
 
-                i_last_random = m_minigames_temp[_random_minigames];
+                m_last_random = m_minigames_temp[_random_minigames];
                 m_minigames_temp[_random_minigames].Shake();
             }
         }

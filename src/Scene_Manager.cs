@@ -246,7 +246,7 @@ public class Scene_Manager : MonoBehaviour {
 		StartFade (1f);
 
         //KOSTIL
-		bool b = false;
+		bool b_same_section = false;
 
         // Music keeps playing when both scenes belong to the same section, or when a scene reloads
         // itself; only a change of section fades the music out here, and SetNewTrack then skips
@@ -259,9 +259,9 @@ public class Scene_Manager : MonoBehaviour {
             ((_new == m_Game_5_1 || _new == m_Game_5_2_0 || _new == m_Game_5_2_1 || _new == m_Game_5_2_2 || _new == m_Game_5_3) && (_old == m_Game_5_1 || _old == m_Game_5_2_0 || _old == m_Game_5_2_1 || _old == m_Game_5_2_2 || _old == m_Game_5_3)) ||
             ((_new == m_Game_6_1 || _new == m_Game_6_2 || _new == m_Game_6_3 || _new == m_Game_6_4) && (_old == m_Game_6_1 || _old == m_Game_6_2 || _old == m_Game_6_3 || _old == m_Game_6_4)))
         {
-			b = true;
+			b_same_section = true;
 		}
-		if (b == false)
+		if (b_same_section == false)
 		{
 			StartCoroutine (m_sound_manager.IAudioFade (false));
 		}
