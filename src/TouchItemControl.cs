@@ -114,8 +114,8 @@ public class TouchItemControl : TouchReceiver {
 		Vector3 _pos1 = _item.transf.localPosition;
 		Vector3 _pos2 = _pos1 + _item.m_ItemOffset;
 
-		Vector3 _pos3 = _item.transf.localScale;
-		Vector3 _pos4 = _item.m_Item_ScaleDefault + _item.m_Item_ScaleOffset;
+		Vector3 _scale1 = _item.transf.localScale;
+		Vector3 _scale2 = _item.m_Item_ScaleDefault + _item.m_Item_ScaleOffset;
 		bool _scale = _item.m_Item_ScaleOffset == Vector3.zero ? false : true;
 
 		
@@ -124,7 +124,7 @@ public class TouchItemControl : TouchReceiver {
 		{
 			_item.transf.localPosition = Vector3.Lerp(_pos1, _pos2, t);
 			if(_scale){
-				_item.transf.localScale = Vector3.Lerp(_pos3, _pos4, t);
+				_item.transf.localScale = Vector3.Lerp(_scale1, _scale2, t);
 			}
 			yield return null;
 			// deltaTime/0.1 means t reaches 1 after roughly 0.1 s, e.g. six frames at 60 fps.
@@ -133,14 +133,14 @@ public class TouchItemControl : TouchReceiver {
 		
 		_item.transf.localPosition = _pos2;
 		if(_scale){
-			_item.transf.localScale = _pos4;
+			_item.transf.localScale = _scale2;
 		}
 	}
 	
 	IEnumerator IItemBackScale(G_Following_Item _item)
 	{
-		Vector3 _pos3 = _item.transf.localScale;
-		Vector3 _pos4 = _item.m_Item_ScaleDefault;
+		Vector3 _scale1 = _item.transf.localScale;
+		Vector3 _scale2 = _item.m_Item_ScaleDefault;
 		// Tests the offset, not the default, so items that never grew on pick-up are not rescaled
 		// on release.
 		bool _scale = _item.m_Item_ScaleOffset == Vector3.zero ? false : true;
@@ -152,14 +152,14 @@ public class TouchItemControl : TouchReceiver {
 			// Taken again before it shrank back: the pick-up tween scales it from here.
 			if(_item.transf.parent == transf) yield break;
 			if(_scale){
-				_item.transf.localScale = Vector3.Lerp(_pos3, _pos4, t);
+				_item.transf.localScale = Vector3.Lerp(_scale1, _scale2, t);
 			}
 			yield return null;
 			t += Time.deltaTime/0.1f;
 		}
 		
 		if(_scale){
-			_item.transf.localScale = _pos4;
+			_item.transf.localScale = _scale2;
 		}
 	}
 
