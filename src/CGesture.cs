@@ -40,12 +40,12 @@ public class CGesture
 		type = EType.none;
 	}
 
-	public CGesture(Vector2 start, Vector2 end, float time, int cap)
+	public CGesture(Vector2 start, Vector2 end, float time, int taps)
 	{
 		startPoint = start;
 		endPoint = end;
 		timeTap = time;
-		tapCount = cap;
+		tapCount = taps;
 		SetType();
 	}
 
