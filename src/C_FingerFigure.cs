@@ -49,8 +49,7 @@ public class C_FingerFigure : TouchReceiver
 		m_function = _func;
 		
 		_pointNum = 0;
-		Vector3 _pos = m_points[_pointNum].position;
-		transform.position = _pos;
+		transform.position = m_points[_pointNum].position;
 		
 		Start_Finger();
 		gameObject.SetActive(true);

@@ -85,8 +85,7 @@ public class Local_move : GameObj_Base
 
         // Time.deltaTime is unscaled by Find's pause multiplier, so this keeps moving during a
         // suspend.
-        float dt = Time.deltaTime;
-        _angle += dt * _Speed;
+        _angle += Time.deltaTime * _Speed;
 
         float _sinus = Mathf.Sin( _angle );
         transf.localPosition = new Vector3( _start_pos.x + _sinus * _Ampl.x, _start_pos.y + _sinus * _Ampl.y, transf.localPosition.z );
