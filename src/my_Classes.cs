@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds no members and is not used by the code shown here.
+/// Holds no members; no script uses it.
 /// </summary>
 public class my_Classes 
 {
