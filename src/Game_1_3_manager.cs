@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Monkey-house scene: stages run sticks, puzzles, leaves, then colour, windows and door, driven by
-/// the job counter and b_Color.
+/// the job counter and i_Color.
 /// </summary>
 public class Game_1_3_manager : Game_Manager 
 {
@@ -27,7 +27,7 @@ public class Game_1_3_manager : Game_Manager
 	/// <summary>
 	/// Decoration step: 0 no colour chosen, 1 colour chosen, 2 window chosen, 3 door chosen.
 	/// </summary>
-	private int b_Color;
+	private int i_Color;
 
 	public override void Init_AtStart()
 	{
@@ -72,7 +72,7 @@ public class Game_1_3_manager : Game_Manager
 		}
 
 		// Reset before SetWindow and SetDoor so their step advance does not fire during setup.
-		b_Color = 0;
+		i_Color = 0;
 		CButton_Prm _prm = new CButton_Prm();
 		_prm._int = 0;
 		// Value 0 matches no window set and no door index, hiding all of them; it is also outside
@@ -178,9 +178,9 @@ public class Game_1_3_manager : Game_Manager
 			m_Puzzles_Walls[i].color = _prm._color;
 		}
 		// Only the first colour pick advances the step; later picks just recolour the walls.
-		if(b_Color == 0) 
+		if(i_Color == 0) 
 		{
-			b_Color = 1;
+			i_Color = 1;
 			UI_Manager.insta.but_Next.GetOn();
 		}
 	}
@@ -206,9 +206,9 @@ public class Game_1_3_manager : Game_Manager
 		// empty.
 		if(_prm._int > 0 && _prm._int <= 4) Scene_Manager.insta.ItemPlaced(m_Windows_1[0].transform.position,ESound.s_Magic_1);
 
-		if(b_Color == 1) 
+		if(i_Color == 1) 
 		{
-			b_Color = 2;
+			i_Color = 2;
 			UI_Manager.insta.but_Next.GetOn();
 		}
 	}
@@ -221,9 +221,9 @@ public class Game_1_3_manager : Game_Manager
 		}
 		if(_prm._int > 0 && _prm._int <= 4) Scene_Manager.insta.ItemPlaced(m_Doors[0].transform.position,ESound.s_Magic_1);
 		
-		if(b_Color == 2) 
+		if(i_Color == 2) 
 		{
-			b_Color = 3;
+			i_Color = 3;
 			UI_Manager.insta.but_Next.GetOn();
 		}
 	}
@@ -284,7 +284,7 @@ public class Game_1_3_manager : Game_Manager
 
 		// Step 1 moves from colours to windows, step 2 from windows to doors; step 3 ends the
 		// decorating.
-		if(b_Color == 1) 
+		if(i_Color == 1) 
 		{
 			m_Panel.SetItems(m_Items_Windows);
 			for(int i = 0; i < m_Items_Colors.Count; i++) 
@@ -293,7 +293,7 @@ public class Game_1_3_manager : Game_Manager
 				m_Items_Colors[i].Obj.SetActive(false);
 			}
 		}
-		else if (b_Color == 2) 
+		else if (i_Color == 2) 
 		{
 			m_Panel.SetItems(m_Items_Doors);
 			for(int i = 0; i < m_Items_Windows.Count; i++) 
@@ -304,7 +304,7 @@ public class Game_1_3_manager : Game_Manager
 		}
 
 		yield return new WaitForSeconds(0.5f);
-		if(b_Color != 3) 
+		if(i_Color != 3) 
 		{
 			m_Panel.StartMove(true);
 			// Control is released only when another panel round follows.

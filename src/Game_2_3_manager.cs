@@ -19,7 +19,7 @@ public class Game_2_3_manager : Game_Manager
         public List<G_Following_Item> m_Items_Doors;
         public GameObject[] m_Windows;
         public GameObject[] m_Doors;
-        int b_Windows;
+        int i_Windows;
 
         public List<G_Following_Item> m_Items_SnowBalls;
         int i_current_snowball;
@@ -66,9 +66,9 @@ public class Game_2_3_manager : Game_Manager
                     m_Items_SnowManParts[i].Helps_Off();
                 }
 
-                // Index 0 hides every window and door; b_Windows is reset first, so the Next button
+                // Index 0 hides every window and door; i_Windows is reset first, so the Next button
                 // does not appear.
-                b_Windows = 0;
+                i_Windows = 0;
                 CButton_Prm _prm = new CButton_Prm();
                 _prm._int = 0;
                 SetWindow(_prm);
@@ -214,11 +214,11 @@ public class Game_2_3_manager : Game_Manager
                 if(_prm._int > 0 && _prm._int <= 4)
                     Scene_Manager.insta.ItemPlaced(m_Windows[0].transform.position, ESound.s_Magic_1);
 
-                // b_Windows goes 0 → 1 on the first window pick, then 1 → 2 in SetDoor; each step
+                // i_Windows goes 0 → 1 on the first window pick, then 1 → 2 in SetDoor; each step
                 // shows the Next button.
-                if(b_Windows == 0 && _prm._int != 0)
+                if(i_Windows == 0 && _prm._int != 0)
                 {
-                    b_Windows = 1;
+                    i_Windows = 1;
                     UI_Manager.insta.but_Next.GetOn();
                 }
             }
@@ -233,11 +233,11 @@ public class Game_2_3_manager : Game_Manager
                 if(_prm._int > 0 && _prm._int <= 4)
                     Scene_Manager.insta.ItemPlaced(m_Doors[0].transform.position, ESound.s_Magic_1);
 
-                // Checks b_Windows rather than _int, so any door call after a window has been
+                // Checks i_Windows rather than _int, so any door call after a window has been
                 // chosen moves the state on, even with _int 0.
-                if(b_Windows == 1)
+                if(i_Windows == 1)
                 {
-                    b_Windows = 2;
+                    i_Windows = 2;
                     UI_Manager.insta.but_Next.GetOn();
                 }
             }
@@ -257,9 +257,9 @@ public class Game_2_3_manager : Game_Manager
 
                 yield return new WaitForSeconds(0.5f);
 
-                // b_Windows 1 means windows are picked and doors come next; 2 means doors are
+                // i_Windows 1 means windows are picked and doors come next; 2 means doors are
                 // done, so the penguin walks in and the snowball phase begins without the panel.
-                if(b_Windows == 1)
+                if(i_Windows == 1)
                 {
                     m_Panel.SetItems(m_Items_Doors); 
                     for(int i = 0; i < m_Items_Windows.Count; i ++)
@@ -268,7 +268,7 @@ public class Game_2_3_manager : Game_Manager
                         m_Items_Windows[i].Obj.SetActive(false);
                     }
                 }
-                else if(b_Windows == 2)
+                else if(i_Windows == 2)
                 {
                     yield return new WaitForSeconds(0.5f);
 
@@ -284,7 +284,7 @@ public class Game_2_3_manager : Game_Manager
 
                 yield return new WaitForSeconds(0.5f);
 
-                if(b_Windows != 2)
+                if(i_Windows != 2)
                 {
                     m_Panel.StartMove(true);
                     Scene_Manager.insta.BlockControlCollider(false);

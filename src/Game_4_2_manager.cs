@@ -30,7 +30,7 @@ public class Game_4_2_manager : Game_Manager
     /// <summary>
     /// Choice progress: 0 none, 1 window chosen, 2 door chosen too.
     /// </summary>
-    int b_Windows = 0;
+    int i_Windows = 0;
 
     public override void Init_AtStart()
     {
@@ -67,11 +67,11 @@ public class Game_4_2_manager : Game_Manager
         CButton_Prm t = new CButton_Prm();
         t._int = 0;
 
-        // Option 0 hides every window and door and plays no effect; b_Windows is reset after
+        // Option 0 hides every window and door and plays no effect; i_Windows is reset after
         // because these calls can raise it.
         SetWindow(t);
         SetDoor(t);
-        b_Windows = 0;
+        i_Windows = 0;
 
         b_TakeBall = false;
 
@@ -216,9 +216,9 @@ public class Game_4_2_manager : Game_Manager
             Scene_Manager.insta.ItemPlaced(m_Windows[0].transform.position, ESound.s_Magic_1);
 
         // The first window choice turns on the Next button; changing it again does not.
-        if( b_Windows == 0 && _prm._int != 0)
+        if( i_Windows == 0 && _prm._int != 0)
         {
-            b_Windows = 1;
+            i_Windows = 1;
             UI_Manager.insta.but_Next.GetOn();
         }
     }
@@ -235,9 +235,9 @@ public class Game_4_2_manager : Game_Manager
 
         // Door choice only counts once a window has been chosen, so Next turns on after the first
         // door pick.
-        if (b_Windows == 1)
+        if (i_Windows == 1)
         {
-            b_Windows = 2;
+            i_Windows = 2;
             UI_Manager.insta.but_Next.GetOn();
         }
     }
@@ -252,7 +252,7 @@ public class Game_4_2_manager : Game_Manager
     {
         m_Panel.StartMove(false);
 
-        if (b_Windows == 2)
+        if (i_Windows == 2)
         {
             m_Jerboa.Happy();
         }
@@ -263,8 +263,8 @@ public class Game_4_2_manager : Game_Manager
 
         yield return new WaitForSeconds(0.5f);
 
-        // b_Windows 1 means windows are done: offer doors and reset the window items.
-        if (b_Windows == 1)
+        // i_Windows 1 means windows are done: offer doors and reset the window items.
+        if (i_Windows == 1)
         {
             m_Panel.SetItems(m_Items_Doors);
 
@@ -275,7 +275,7 @@ public class Game_4_2_manager : Game_Manager
             }
         }
         else
-            if (b_Windows == 2)
+            if (i_Windows == 2)
             { 
                for (int i = 0; i < m_Items_Doors.Count; i++)
                {
@@ -287,7 +287,7 @@ public class Game_4_2_manager : Game_Manager
         yield return new WaitForSeconds(0.5f);
 
         // After doors are done the scene switches to the next game instead of reopening the panel.
-        if (b_Windows != 2)
+        if (i_Windows != 2)
         {
             m_Panel.StartMove(true);
             Scene_Manager.insta.BlockControlCollider(false);
@@ -376,7 +376,7 @@ public class Game_4_2_manager : Game_Manager
         CButton_Prm t = new CButton_Prm();
         t._int = 0;
 
-        b_Windows = 0;
+        i_Windows = 0;
         SetWindow(t);
         SetDoor(t);
     }

@@ -26,7 +26,7 @@ public class Game_6_3_manager : Game_Manager
 
     public GameObject[] m_Windows;
     public GameObject[] m_Doors;
-    int b_Windows = 0;
+    int i_Windows = 0;
 
 
     public override void Init_AtStart()
@@ -54,7 +54,7 @@ public class Game_6_3_manager : Game_Manager
         }
 
         // The picking state starts over before the reset calls below, so they show no Next button.
-        b_Windows = 0;
+        i_Windows = 0;
         // Passing 0 hides every window and door, because no index matches -1.
         CButton_Prm prm = new CButton_Prm();
         prm._int = 0;
@@ -186,11 +186,11 @@ public class Game_6_3_manager : Game_Manager
             Scene_Manager.insta.ItemPlaced(m_Windows[0].transform.position, ESound.s_Magic_1);
         }
 
-        // b_Windows goes 0 to 1 on the first real window pick, which enables Next for the windows
+        // i_Windows goes 0 to 1 on the first real window pick, which enables Next for the windows
         // step.
-        if (b_Windows == 0 && _prm._int != 0)
+        if (i_Windows == 0 && _prm._int != 0)
         {
-            b_Windows = 1;
+            i_Windows = 1;
             UI_Manager.insta.but_Next.GetOn();
         }
 
@@ -208,10 +208,10 @@ public class Game_6_3_manager : Game_Manager
         }
 
         // Any door call while in window state 1 moves to state 2, even with _int 0, so the reset
-        // in Init_AtStart relies on b_Windows still being 0 there.
-        if (b_Windows == 1)
+        // in Init_AtStart relies on i_Windows still being 0 there.
+        if (i_Windows == 1)
         {
-            b_Windows = 2;
+            i_Windows = 2;
             UI_Manager.insta.but_Next.GetOn();
         }
     }
@@ -241,7 +241,7 @@ public class Game_6_3_manager : Game_Manager
         yield return new WaitForSeconds(0.5f);
         // State 1 means windows are done, so doors are offered next and the window items are reset
         // and hidden. State 2 leaves the scene.
-        if (b_Windows == 1)
+        if (i_Windows == 1)
         {
             m_Panel.SetItems(m_Items_Doors);
             for (int i = 0; i < m_Items_Windows.Count; ++i)
@@ -250,7 +250,7 @@ public class Game_6_3_manager : Game_Manager
                 m_Items_Windows[i].Obj.SetActive(false);
             }
         }
-        else if (b_Windows == 2)
+        else if (i_Windows == 2)
         {
             UI_Manager.insta.but_BackToMenu.GetAway();
             yield return new WaitForSeconds(0.5f);
@@ -259,7 +259,7 @@ public class Game_6_3_manager : Game_Manager
 
         yield return new WaitForSeconds(0.5f);
         // The panel is not brought back after the scene switch starts.
-        if (b_Windows != 2)
+        if (i_Windows != 2)
         {
             m_Panel.StartMove(true);
             Scene_Manager.insta.BlockControlCollider(false);
