@@ -82,15 +82,12 @@ namespace UnityStandIn
                 if (!go.m_Destroyed && go.transform.m_Parent == null && go.activeInHierarchy) ActivationChanged(go, true);
         }
 
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-
         public static void TouchDown(Vector2 screen) { Input.s_Queue.Enqueue((Input.Op.TouchDown, screen)); }
         public static void TouchMove(Vector2 screen) { Input.s_Queue.Enqueue((Input.Op.TouchMove, screen)); }
         public static void TouchUp() { Input.s_Queue.Enqueue((Input.Op.TouchUp, Vector2.zero)); }
         public static void MouseDown(Vector2 screen) { Input.s_Queue.Enqueue((Input.Op.MouseDown, screen)); }
         public static void MouseMove(Vector2 screen) { Input.s_Queue.Enqueue((Input.Op.MouseMove, screen)); }
         public static void MouseUp() { Input.s_Queue.Enqueue((Input.Op.MouseUp, Vector2.zero)); }
-        public static bool InputPending { get { return Input.s_Queue.Count > 0; } }
 
         /// <summary>One frame of dt seconds of game time (none pass in edit mode).</summary>
         public static void Frame(float dt = 1f / 60f)
