@@ -26,7 +26,7 @@ public class ShellScene
 
 	static ShellScene()
 	{
-		LayerMask.DefineLayer("Item", 8);
+		LayerMask.DefineLayer("Item", ItemLayer);
 		LayerMask.DefineLayer("Target2", 9);
 	}
 
