@@ -33,7 +33,7 @@ public class GameShellTests : GameTest
 	{
 		Launch(Section3Scene.Build);
 		SwitchTo("3_1");
-		Assert.True(Engine.RunUntil(() => s.sound.m_Sound_Loop.isPlaying, 3f), "the rabbit's walk loop never played");
+		Until(() => s.sound.m_Sound_Loop.isPlaying, 3f, "the rabbit's walk loop plays");
 		ButtonBase back = s.sm.m_Back_Button;
 		Assert.Same(s.Current, back.m_receiver);
 

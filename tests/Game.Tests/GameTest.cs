@@ -38,7 +38,7 @@ public abstract class GameTest
 	/// <summary>Runs until the given manager's scene is entered and its control given back.</summary>
 	protected void WaitScene(Game_Manager manager, float maxSeconds = 10f)
 	{
-		Assert.True(Engine.RunUntil(() => s.Current == manager, maxSeconds), "never entered " + manager.name);
+		Until(() => s.Current == manager, maxSeconds, "entering " + manager.name);
 		Assert.True(s.WaitControl(), "no control in " + manager.name);
 	}
 
