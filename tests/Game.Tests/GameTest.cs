@@ -42,6 +42,20 @@ public abstract class GameTest
 		Assert.True(s.WaitControl(), "no control in " + manager.name);
 	}
 
+	/// <summary>Runs until the given root is the active scene and the fader is out of the way.</summary>
+	protected void WaitScene(string id, float maxSeconds = 15f)
+	{
+		Until(() => s.ActiveRoot == s.roots[id] && !s.sm.m_fader.m_collider.enabled, maxSeconds, "scene " + id);
+	}
+
+	/// <summary>Taps Back and waits for the chooser to take control.</summary>
+	protected void TapBack()
+	{
+		s.Tap(s.ui.but_BackToMenu.transform.position);
+		Until(() => s.ActiveRoot == s.roots["choose"], 5f, "Back leads to the chooser");
+		Assert.True(s.WaitControl());
+	}
+
 	protected static void NoExceptions()
 	{
 		Assert.True(Engine.Exceptions.Count == 0, "logged: " + string.Join("\n", Engine.Exceptions));

@@ -106,13 +106,6 @@ public class Section1Tests : GameTest
 		s.Tap(s.ui.but_Next.transform.position);
 	}
 
-	void TapBack()
-	{
-		s.Tap(s.ui.but_BackToMenu.transform.position);
-		Until(() => s.ActiveRoot == s.roots["choose"], 5f, "Back did not lead to the chooser");
-		Assert.True(s.WaitControl());
-	}
-
 	void ArriveAt(string id)
 	{
 		Until(() => s.ActiveRoot == s.roots[id], 10f, "never switched to " + id);

@@ -10,11 +10,6 @@ public class Section2Tests : GameTest
 	// ---- helpers ----
 
 	/// <summary>Runs until the given game is the active scene and control is given back.</summary>
-	void UntilScene(string id, float maxSeconds = 15f)
-	{
-		Until(() => s.ActiveRoot == s.roots[id] && !s.sm.m_fader.m_collider.enabled, maxSeconds, "scene " + id);
-	}
-
 	bool OnScreen(UI_Button_Move b)
 	{
 		Vector3 p = s.ToScreen(b.transform.position);
@@ -57,7 +52,7 @@ public class Section2Tests : GameTest
 	{
 		Launch(Section2Scene.Build);
 		s.Tap(s.houses[1].transform.position);
-		UntilScene("2_1");
+		WaitScene("2_1");
 		Game_2_1_manager g = (Game_2_1_manager)s.Current;
 		G21_Pinguin p = g.m_Pinguin;
 		float restAngle = p.m_Fishing_Rod.localRotation.eulerAngles.z;
@@ -81,7 +76,7 @@ public class Section2Tests : GameTest
 		TapButton(s.ui.but_Next);
 		Assert.Contains("_freeze", p.m_Animator.triggers);
 		Assert.True(p.m_Think_Bubble.gameObject.activeSelf);
-		UntilScene("2_2");
+		WaitScene("2_2");
 		NoExceptions();
 	}
 
@@ -163,7 +158,7 @@ public class Section2Tests : GameTest
 		TapButton(s.ui.but_Next);
 		Assert.All(g.m_Items_Form_brix, f => Assert.True(((G22_Form_For_Brix)f).m_IceBrix.activeSelf));
 		Assert.All(g.m_Items_Form_brix, f => Assert.Same(g.m_Panel.transform, f.transform.parent));
-		UntilScene("2_3");
+		WaitScene("2_3");
 		Assert.Equal(16, g.m_JobCounter);
 		NoExceptions();
 	}
@@ -226,7 +221,7 @@ public class Section2Tests : GameTest
 		DragItem(bucket, g.m_Items_Form_brix[0].transform.position);
 		Until(() => bucket.PS_Water.activeSelf, 2f, "the pour");
 		s.Tap(s.ui.but_BackToMenu.transform.position);
-		UntilScene("choose");
+		WaitScene("choose");
 
 		g = (Game_2_2_manager)SwitchTo("2_2");
 		Assert.Equal(Quaternion.identity, bucket.m_Pivot_tr.localRotation);
@@ -300,7 +295,7 @@ public class Section2Tests : GameTest
 		Until(() => g.m_JobCounter == 18, 10f, "the third snowball in the panel");
 		PlaceAll(g, g.m_Items_SnowManParts);
 		Assert.Equal(29, g.m_JobCounter);
-		UntilScene("choose", 20f);
+		WaitScene("choose", 20f);
 		Assert.False(g.m_Pinguin.gameObject.activeSelf);
 		Assert.Contains("audio Sound_One one-shot snd_salut", Engine.Events);
 		NoExceptions();
@@ -332,7 +327,7 @@ public class Section2Tests : GameTest
 		Choose(g, g.m_Items_Windows[0]);
 		Until(() => OnScreen(s.ui.but_Next), 3f, "Next after the window");
 		TapButton(s.ui.but_BackToMenu);
-		UntilScene("choose");
+		WaitScene("choose");
 
 		g = (Game_2_3_manager)SwitchTo("2_3");
 		Engine.Run(1f);

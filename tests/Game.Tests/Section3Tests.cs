@@ -34,13 +34,6 @@ public class Section3Tests : GameTest
 
 	void ControlOn() { Until(() => s.sm.m_itemController.gameObject.activeSelf, 10f, "the item controller is on"); }
 
-	void Back()
-	{
-		s.Tap(s.ui.but_BackToMenu.transform.position);
-		Until(() => s.ActiveRoot == s.roots["choose"], 5f, "Back leads to the chooser");
-		Assert.True(s.WaitControl());
-	}
-
 	G31_EarthHole[] Holes() { return s.roots["3_1"].GetComponentsInChildren<G31_EarthHole>(true); }
 	G31_Seed[] Seeds() { return s.roots["3_1"].GetComponentsInChildren<G31_Seed>(true); }
 	int SeedsShown() { return Seeds().Count(x => x.gameObject.activeSelf); }
@@ -314,7 +307,7 @@ public class Section3Tests : GameTest
 		Plant(m1, Holes()[0].transform.position);
 		s.Drag(pk.transform.position, Holes()[1].transform.position);
 		Until(() => SeedsShown() == 4, 3f, "a seed falls into the second hole");
-		Back();
+		TapBack();
 		m1 = Enter31();
 		Assert.Equal(0, m1.m_JobCounter);
 		Assert.Equal(0, SeedsShown());
@@ -328,7 +321,7 @@ public class Section3Tests : GameTest
 		Game_3_2_manager m2 = Enter32();
 		G13_HouseItem first = PlaceFirst(m2);
 		PlaceFirst(m2);
-		Back();
+		TapBack();
 		m2 = Enter32();
 		Assert.Equal(0, m2.m_JobCounter);
 		Assert.True(m2.m_Items_HouseParts.All(p => p.transform.parent == m2.m_Panel.transform && ((G13_HouseItem)p).m_Icon.activeSelf));
@@ -344,7 +337,7 @@ public class Section3Tests : GameTest
 			s.Drag(carrots[i].transform.position, Basket(m3).transform.position);
 			Until(() => m3.m_JobCounter == i + 1, 5f, "carrot " + i + " in the basket");
 		}
-		Back();
+		TapBack();
 		m3 = Enter33();
 		Assert.Equal(0, m3.m_JobCounter);
 		for (int i = 0; i < carrots.Length; i++) Near(spots[i], carrots[i].transform.position);

@@ -42,11 +42,6 @@ public class Section6Tests : GameTest
 		Engine.Run(0.4f);
 		s.Tap(b.transform.position);
 	}
-	void WaitScene(string id)
-	{
-		Until(() => s.ActiveRoot == s.roots[id] && !s.sm.m_fader.m_collider.enabled, 15f, "scene " + id);
-	}
-
 	// ---- 6_1 ----
 
 	/// <summary>From the chooser: swipe the houses along and tap the sixth house.</summary>
