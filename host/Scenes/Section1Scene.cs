@@ -4,9 +4,6 @@ using UnityEngine;
 
 public static class Section1Scene
 {
-	/// <summary>The drop-target layer of the section's tools and house parts ("Target2").</summary>
-	public const int TargetLayer = 9;
-
 	public static void Build(ShellScene s)
 	{
 		Build_1_1(s);
@@ -29,7 +26,7 @@ public static class Section1Scene
 	{
 		GameObject go = ShellScene.Art(name, parent, localPos);
 		go.tag = "Target";
-		go.layer = TargetLayer;
+		go.layer = ShellScene.TargetLayer;
 		ShellScene.Box2D(go, w, h);
 		ShellScene.Add<scr_Target_Marker>(go).e_Target = kind;
 		return go;
@@ -217,7 +214,7 @@ public static class Section1Scene
 		ShellScene.Box2D(go, 0.8f, 0.8f);
 		T tool = ShellScene.Add<T>(go);
 		tool.e_NeedTarget = kind;
-		tool.m_RayMask = 1 << TargetLayer;
+		tool.m_RayMask = 1 << ShellScene.TargetLayer;
 		tool.i_Need_Jobs_Counter = jobs;
 		tool.m_Offset = new Vector3(-1f, 0f, 0f);
 		tool.f_Activated_speed = 0.5f;
@@ -298,7 +295,7 @@ public static class Section1Scene
 				item.m_Work = ShellScene.Art("Work", go.transform, Vector3.zero);
 				item.m_Panel = panel;
 				item.e_NeedTarget = kind;
-				item.m_RayMask = 1 << TargetLayer;
+				item.m_RayMask = 1 << ShellScene.TargetLayer;
 				item.m_Help_Obj = help;
 				item.f_Activated_speed = 0.1f;
 				item.f_follow_ToResp_speed = 0.1f;

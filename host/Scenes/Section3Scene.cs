@@ -7,8 +7,6 @@ using UnityEngine;
 
 public static class Section3Scene
 {
-	const int TargetLayer = 9;
-
 	public static void Build(ShellScene s)
 	{
 		Build31(s);
@@ -28,7 +26,7 @@ public static class Section3Scene
 	{
 		GameObject go = Make(name, parent, x, y);
 		go.tag = "Target";
-		go.layer = TargetLayer;
+		go.layer = ShellScene.TargetLayer;
 		ShellScene.Sprite(go);
 		ShellScene.Box2D(go, w, h);
 		ShellScene.Add<scr_Target_Marker>(go).e_Target = kind;
@@ -130,7 +128,7 @@ public static class Section3Scene
 		pk.i_Seed_Count = 3;
 		pk.i_Need_Jobs_Counter = 9;
 		pk.e_NeedTarget = ETarget.t1;
-		pk.m_RayMask = 1 << TargetLayer;
+		pk.m_RayMask = 1 << ShellScene.TargetLayer;
 		pk.a_Work_Sound = ShellScene.Clip("snd_package");
 		pk.a_Work_Sound_2 = ShellScene.Clip("snd_seed");
 
@@ -171,7 +169,7 @@ public static class Section3Scene
 			ShellScene.Sprite(part.m_Work = Make("Work", go.transform, 0f, 0f));
 			part.m_Panel = m.m_Panel;
 			part.e_NeedTarget = (ETarget)i;
-			part.m_RayMask = 1 << TargetLayer;
+			part.m_RayMask = 1 << ShellScene.TargetLayer;
 			part.m_Help_Obj = new[] { outlines[i] };
 			part.a_Work_Sound_2 = ShellScene.Clip("snd_part_placed");
 			m.m_Items_HouseParts.Add(part);
@@ -191,7 +189,7 @@ public static class Section3Scene
 		shovel.m_Shovel_Point = Make("BladePoint", shovel.m_Pivot_tr, 0f, -1.7f).transform;
 		shovel.m_Snow_PS = ShellScene.Add<ParticleSystem>(Make("SnowSpray", shovel.m_Shovel_Point, 0f, 0f));
 		shovel.e_NeedTarget = ETarget.t6;
-		shovel.m_RayMask = 1 << TargetLayer;
+		shovel.m_RayMask = 1 << ShellScene.TargetLayer;
 		shovel.i_Need_Jobs_Counter = 6;
 		shovel.a_Work_Sound = ShellScene.Clip("snd_dig");
 
@@ -220,7 +218,7 @@ public static class Section3Scene
 			ShellScene.Sprite(carrot.m_Half = Make("Half", go.transform, 0f, 0f));
 			ShellScene.Sprite(carrot.m_Full = Make("Full", go.transform, 0f, 0f));
 			carrot.e_NeedTarget = ETarget.t7;
-			carrot.m_RayMask = 1 << TargetLayer;
+			carrot.m_RayMask = 1 << ShellScene.TargetLayer;
 			carrot.m_Offset = new Vector3(0f, -0.45f, 0f);
 			carrot.a_Work_Sound = ShellScene.Clip("snd_carrot_pull");
 			carrot.a_Work_Sound_2 = ShellScene.Clip("snd_carrot_in");

@@ -12,8 +12,6 @@ using UnityEngine;
 
 public static class Section4Scene
 {
-	public const int TargetLayer = 9;
-
 	public static void Build(ShellScene s)
 	{
 		Build41(s, s.roots["4_1"].transform);
@@ -77,7 +75,7 @@ public static class Section4Scene
 	static GameObject Target(GameObject go, float w, float h, ETarget kind)
 	{
 		go.tag = "Target";
-		go.layer = TargetLayer;
+		go.layer = ShellScene.TargetLayer;
 		ShellScene.Box2D(go, w, h);
 		ShellScene.Add<scr_Target_Marker>(go).e_Target = kind;
 		return go;
@@ -152,7 +150,7 @@ public static class Section4Scene
 		scissors.m_Blade = ShellScene.Art("Blade", scGo.transform, new Vector3(0f, 0f, -0.05f)).transform;
 		scissors.m_Dust_PS = ShellScene.Add<ParticleSystem>(ShellScene.Make("Dust", scGo.transform, new Vector3(-0.6f, 0f, -0.1f)));
 		scissors.e_NeedTarget = ETarget.t1;
-		scissors.m_RayMask = 1 << TargetLayer;
+		scissors.m_RayMask = 1 << ShellScene.TargetLayer;
 		scissors.a_Work_Sound = ShellScene.Clip("snd_scissors_cut");
 		scissors.m_Offset = new Vector3(0f, 0.5f, -0.2f);
 		m.m_Lapa = Lapa(root, -3f, 5f, scissors, new Vector3(0.75f, 0.5f, 0.75f));
@@ -215,7 +213,7 @@ public static class Section4Scene
 			part.m_Work = ShellScene.Art("Work", go.transform, Vector3.zero);
 			part.m_Panel = panel;
 			part.e_NeedTarget = ETarget.t2;
-			part.m_RayMask = 1 << TargetLayer;
+			part.m_RayMask = 1 << ShellScene.TargetLayer;
 			GameObject place = Target(ShellScene.Art("Place_" + i, house, places[i]), 1.2f, 1.2f, ETarget.t2);
 			part.m_Help_Obj = new[] { ShellScene.Add<G_Helper>(place) };
 			m.m_Items_HouseParts.Add(part);
@@ -273,7 +271,7 @@ public static class Section4Scene
 			seed.m_Half = ShellScene.Art("OnGround", go.transform, Vector3.zero);
 			seed.m_Full = ShellScene.Art("Held", go.transform, Vector3.zero);
 			seed.e_NeedTarget = ETarget.t3;
-			seed.m_RayMask = 1 << TargetLayer;
+			seed.m_RayMask = 1 << ShellScene.TargetLayer;
 			seed.m_Offset = new Vector3(0f, -0.2f, 0f);
 			m.m_Seeds_Scale[i] = ShellScene.Add<TimeScale>(go);
 		}

@@ -11,6 +11,8 @@ public class ShellScene
 {
 	public const int UILayer = 5;
 	public static readonly int ItemLayer = 8;
+	/// <summary>The drop targets' layer ("Target2").</summary>
+	public const int TargetLayer = 9;
 
 	public Scene_Manager sm;
 	public Camera cam;
@@ -27,7 +29,7 @@ public class ShellScene
 	static ShellScene()
 	{
 		LayerMask.DefineLayer("Item", ItemLayer);
-		LayerMask.DefineLayer("Target2", 9);
+		LayerMask.DefineLayer("Target2", TargetLayer);
 	}
 
 	// ---- building blocks ----
