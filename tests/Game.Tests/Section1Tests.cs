@@ -112,7 +112,7 @@ public class Section1Tests : GameTest
 		Assert.True(s.WaitControl(), "no control in " + id);
 	}
 
-	// ---- one test per game ----
+	// ---- each game played through ----
 
 	[Fact]
 	public void Game_1_1_TenBananasCaughtThenRainThenNextLeadsTo_1_2()
@@ -207,7 +207,7 @@ public class Section1Tests : GameTest
 		NoExceptions();
 	}
 
-	// ---- the rules they rest on ----
+	// ---- the rules ----
 
 	[Fact]
 	public void Bananas_1_1_MissedOrDroppedByATurnMidCatchFallIntoTheSeaAndFreeTheirSlot()

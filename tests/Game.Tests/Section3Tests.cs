@@ -104,7 +104,7 @@ public class Section3Tests : GameTest
 		return m;
 	}
 
-	// ---- one play-through per game ----
+	// ---- each game played through ----
 
 	[Fact]
 	public void Game31_ThreeSeedsInEachOfNineHoles_ThePawTakesThePacket_NextOpens32()

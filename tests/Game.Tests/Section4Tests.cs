@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Section 4: 4_1 shaking the wheat, 4_2 straw balls, cutting and the house, 4_3 collecting the
-/// seeds. Each game is played through with touches; then the rules they rest on.
+/// seeds. Each game is played through with touches, and its rules are checked.
 /// </summary>
 public class Section4Tests : GameTest
 {
@@ -132,7 +132,7 @@ public class Section4Tests : GameTest
 		return m.m_Seeds_Scale.FirstOrDefault(t => t.transform.localScale.x < 0.99f);
 	}
 
-	// ---- one play-through per game ----
+	// ---- each game played through ----
 
 	[Fact]
 	public void Game41_TenShakesFillTheBasket_TheWindSpillsIt_NextLeadsTo42()

@@ -49,7 +49,7 @@ public class Section5Tests : GameTest
 
 	int Count(string evt, int from = 0) { return Engine.Events.Skip(from).Count(e => e == evt); }
 
-	// ---- one test per game ----
+	// ---- each game played through ----
 
 	[Fact]
 	public void Game5_1_TheCowEatsThreeHayAndIsMilkedIntoThreeCans_NextOpens5_2_0()
@@ -287,7 +287,7 @@ public class Section5Tests : GameTest
 		NoExceptions();
 	}
 
-	// ---- the rules the games rest on ----
+	// ---- the rules ----
 
 	[Fact]
 	public void DropsOffTargetOrOnTheWrongTargetReturnTheItem()
