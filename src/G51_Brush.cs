@@ -291,7 +291,6 @@ public class G51_Brush : G_Following_Item
 
     public void FillAll()
     {
-        int mxCell = i_cell_step - 1;
         for (int x = 0; x < i_cell_step; x++)
             for (int y = 0; y < i_cell_step; y++)
                 if (m_Cells[x, y] == false)
@@ -300,9 +299,7 @@ public class G51_Brush : G_Following_Item
                     float _y = m_Collider_borders.height + (cell_y_offset * y);
                     m_Brush_PS.transform.position = new Vector3(_x, _y, m_Brush_point.position.z);
                     m_Brush_PS.Emit(1);
-					int _x_ = Mathf.Clamp(x, 0, mxCell);
-					int _y_ = Mathf.Clamp(y, 0, mxCell);
-					m_Cells[_x_, _y_] = true;
+					m_Cells[x, y] = true;
                 }
     }
 

@@ -143,7 +143,6 @@ public class G52_Brush : G_Following_Item
 
     public void FillAll()
     {
-        int mxCell = i_cell_step - 1;
         for (int i = 0; i < i_cell_step; i++)
         {
             for (int j = 0; j < i_cell_step; j++)
@@ -155,9 +154,7 @@ public class G52_Brush : G_Following_Item
                     m_Brush_PS.transform.position = new Vector3(_x, _y, m_Brush_point.position.z);
                     m_Brush_PS.Emit(1);
                     //
-                    int cell_x = Mathf.Clamp(i, 0, mxCell);
-                    int cell_y = Mathf.Clamp(j, 0, mxCell);
-                    m_Cells[cell_x, cell_y] = true;
+                    m_Cells[i, j] = true;
                 }
             }
         }
