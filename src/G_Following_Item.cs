@@ -76,9 +76,8 @@ public class G_Following_Item : GameObj_Base {
         m_Resp_Point = new Vector3(_screen_x + m_Offset.y, transf.position.y, transf.position.z);
 
         //Выравнивание скорости при в соотношении размеров экрана 16 на 9
-        float _designAspect = 1.77875f;
         float _screenAspect = (float)Screen.width / (float)Screen.height;
-        float corF = _designAspect / _screenAspect;
+        float corF = xCorrection.f_DesignAspect / _screenAspect;
         f_Activated_speed /= corF;
     }
 

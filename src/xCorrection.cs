@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class xCorrection : MonoBehaviour
 {
-	private const float f_DesignAspect = 1.77875f;
+	public const float f_DesignAspect = 1.77875f;
 
 	public void Init()
 	{
