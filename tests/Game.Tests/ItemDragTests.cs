@@ -12,7 +12,7 @@ public class ItemDragTests : GameTest
 	static G_Helper Slot(Transform root, string name, Vector3 pos, ETarget kind)
 	{
 		GameObject go = ShellScene.Make(name, root, pos);
-		go.layer = LayerMask.NameToLayer("Target2");
+		go.layer = ShellScene.TargetLayer;
 		go.tag = "Target";
 		ShellScene.Box2D(go, 1f, 1f, true);
 		ShellScene.Add<scr_Target_Marker>(go).e_Target = kind;
@@ -35,7 +35,7 @@ public class ItemDragTests : GameTest
 			item.m_Work = ShellScene.Make("Work", go.transform);
 			item.m_Panel = sc.sm.m_SidePanel;
 			item.e_NeedTarget = ETarget.t2;
-			item.m_RayMask = 1 << LayerMask.NameToLayer("Target2");
+			item.m_RayMask = 1 << ShellScene.TargetLayer;
 			item.m_Help_Obj = new[] { slot, wrongSlot };
 		}
 	}
