@@ -106,12 +106,6 @@ public class Section1Tests : GameTest
 		s.Tap(s.ui.but_Next.transform.position);
 	}
 
-	void ArriveAt(string id)
-	{
-		Until(() => s.ActiveRoot == s.roots[id], 10f, "never switched to " + id);
-		Assert.True(s.WaitControl(), "no control in " + id);
-	}
-
 	// ---- each game played through ----
 
 	[Fact]
@@ -119,7 +113,7 @@ public class Section1Tests : GameTest
 	{
 		Launch(Section1Scene.Build);
 		s.Tap(s.houses[0].transform.position);
-		ArriveAt("1_1");
+		WaitScene("1_1", 10f);
 		Game_1_1_manager m = Assert.IsType<Game_1_1_manager>(s.Current);
 		// A bar that grows to each value over an eighth of a second reaches each one.
 		m.m_Progress_Bar.b_Instantly = false;
@@ -137,7 +131,7 @@ public class Section1Tests : GameTest
 		Assert.True(m.m_Rain_ps.isPlaying);
 		Assert.Contains("_sad", m.m_Monkey.m_Animator.triggers);
 		Assert.True(m.m_Monkey.m_Think_Bubble.gameObject.activeSelf);
-		ArriveAt("1_2");
+		WaitScene("1_2", 10f);
 		Assert.Equal(10, m.m_JobCounter);
 		NoExceptions();
 	}
@@ -168,7 +162,7 @@ public class Section1Tests : GameTest
 		TapNext();
 		Assert.False(axe.gameObject.activeSelf);
 		Assert.Equal(Vector3.one, m.m_Map_tr.localScale);
-		ArriveAt("1_3");
+		WaitScene("1_3", 10f);
 		Assert.Equal(9, m.m_JobCounter);
 		NoExceptions();
 	}
@@ -198,7 +192,7 @@ public class Section1Tests : GameTest
 		Choose(m, m.m_Items_Doors, 2);
 		TapNext();
 
-		ArriveAt("choose");
+		WaitScene("choose", 10f);
 		Assert.True(Reported("audio Sound_One one-shot snd_salut"));
 		Assert.Equal(m.m_Items_Colors[1].GetComponent<ButtonBase>().m_params._color, m.m_Puzzles_Walls[0].color);
 		Assert.True(m.m_Windows_2[0].activeSelf && !m.m_Windows_1[0].activeSelf);

@@ -38,7 +38,7 @@ public class Section4Tests : GameTest
 	void EnterAndWaitForInput41()
 	{
 		s.Tap(s.houses[3].transform.position);
-		WaitScene("4_1");
+		WaitScene("4_1", 10f);
 		Until(() => s.sm.m_itemController.gameObject.activeSelf, 5f, "input on");
 	}
 
@@ -157,7 +157,7 @@ public class Section4Tests : GameTest
 			Assert.InRange(seed.position.y, m.v_Seeds_Y.y - 0.02f, m.v_Seeds_Y.x + 0.02f);
 		}));
 		Assert.Contains("_idleSad", m.m_Jerboa.m_Animator.triggers);
-		WaitScene("4_2");
+		WaitScene("4_2", 10f);
 		NoExceptions();
 	}
 
@@ -178,7 +178,7 @@ public class Section4Tests : GameTest
 		Choose(m, m.m_Items_Doors[2]);
 		TapWhenShown(s.ui.but_Next);
 		Assert.True(m.m_Doors[2].activeSelf && !m.m_Doors[0].activeSelf, "door 3 shown");
-		WaitScene("4_3");
+		WaitScene("4_3", 10f);
 		Assert.Equal(11, m.m_JobCounter);
 		Assert.Contains("_happy", m.m_Jerboa.m_Animator.triggers);
 		NoExceptions();
@@ -197,7 +197,7 @@ public class Section4Tests : GameTest
 		Assert.DoesNotContain(s.sm.m_itemController, InputClass.insta.m_TouchReceivers);
 		Assert.Contains("_happy", m.m_Jerboa.m_Animator.triggers);
 		Until(() => s.sm.m_FinalSalut.gameObject.activeSelf, 2f, "salut");
-		WaitScene("choose");
+		WaitScene("choose", 10f);
 		NoExceptions();
 	}
 
@@ -274,7 +274,7 @@ public class Section4Tests : GameTest
 		TapStalks(m);
 		Until(() => OnScreen(s.ui.but_Next), 10f, "Next shown");
 		TapWhenShown(s.ui.but_BackToMenu);
-		WaitScene("choose");
+		WaitScene("choose", 10f);
 		Assert.False(OnScreen(s.ui.but_Next));
 		// The next visit offers Next only at the game's end again.
 		EnterAndWaitForInput41();
@@ -295,7 +295,7 @@ public class Section4Tests : GameTest
 		TapWhenShown(s.ui.but_BackToMenu);
 		Until(() => !s.roots["4_1"].activeSelf, 5f, "left");
 		Assert.Equal(m.v_Angle_Z.x, Mathf.DeltaAngle(0f, m.m_Spicas[0].transform.eulerAngles.z), 1);
-		WaitScene("choose");
+		WaitScene("choose", 10f);
 
 		EnterAndWaitForInput41();
 		Assert.Equal(0, m.m_JobCounter);
@@ -327,7 +327,7 @@ public class Section4Tests : GameTest
 		Until(() => m.m_Items_Doors[0].gameObject.activeInHierarchy, 5f, "doors offered");
 		Until(() => !OnScreen(s.ui.but_Next), 2f, "Next gone");
 		TapWhenShown(s.ui.but_BackToMenu);
-		WaitScene("choose");
+		WaitScene("choose", 10f);
 		Engine.Run(1f);
 		Assert.False(OnScreen(s.ui.but_Next), "Next shown in the chooser");
 
@@ -354,7 +354,7 @@ public class Section4Tests : GameTest
 		s.Tap(back.transform.position);
 		Until(() => !s.roots["4_3"].activeSelf, 5f, "left");
 		Assert.NotNull(Pulsing(m));
-		WaitScene("choose");
+		WaitScene("choose", 10f);
 
 		SwitchTo("4_3");
 		Assert.All(m.m_Seeds_Scale, seed => Near(Vector3.one, seed.transform.localScale));
@@ -370,7 +370,7 @@ public class Section4Tests : GameTest
 		G33_Basket basket = BasketBrought(m);
 		for (int i = 0; i < 8; i++) IntoBasket(m, basket, m.m_Seeds_Scale[i]);
 		TapWhenShown(s.ui.but_BackToMenu);
-		WaitScene("choose");
+		WaitScene("choose", 10f);
 
 		SwitchTo("4_3");
 		Assert.Equal(0, m.m_JobCounter);
